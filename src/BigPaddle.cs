@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no added logic.
+/// </summary>
+public class BigPaddle : MonoBehaviour {
+
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ParticleTest : MonoBehaviour
+{
+    public PlayParticle playParticle;
+    
+    // Use this for initialization
+    void Awake () {
+        
+        // Finds the first PlayParticle in the scene when this object wakes.
+        playParticle = FindObjectOfType<PlayParticle>();
+        
+    }
+	
+    // Update is called once per frame
+    void Update () {
+        
+        if (Input.GetMouseButtonUp(0) )
+        
+        {
+        }
+    }
+
+}
