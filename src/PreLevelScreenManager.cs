@@ -51,7 +51,7 @@ public class PreLevelScreenManager : MonoBehaviour
             }
             else
             {
-                FBFirstLogText.SetActive(true);
+                FBSecondLogText.SetActive(true);
             }
         }
     }

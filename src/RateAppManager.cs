@@ -40,6 +40,7 @@ public class RateAppManager : MonoBehaviour {
 	public void RateNow(){
 		// 10 is the sentinel for "no star picked yet"; SetStars overwrites it with the real count.
 		if (starsGiven != 10) {
+			StartCoroutine (RatePlayerDatabase ());
 			if (starsGiven >=1 && starsGiven < 4) {
 				CloseRateAppManager ();
 			} else if (starsGiven == 4 || starsGiven == 5) {

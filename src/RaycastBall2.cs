@@ -271,9 +271,7 @@ public class RaycastBall2 : MonoBehaviour
         float tempVelocityX = myRigidbody.velocity.x;
         float tempVelocityY = myRigidbody.velocity.y;
 
-        // The radius is doubled in place and never restored, so every pre-hit grows the stored
-        // radius. The next CircleCast, ray offsets and snap distances all use the larger value,
-        // e.g. 0.1 becomes 0.2, then 0.4 after a second hit.
+        // The snaps below use a doubled radius for this hit only; it is restored after them.
         ballRadius = ballRadius * 2f;
 
         float randomAdd = Random.Range(0.0f,0.5f);
@@ -353,6 +351,7 @@ public class RaycastBall2 : MonoBehaviour
 
 
         }
+        ballRadius = ballRadius / 2f;
 
         if (hitsInfo.collider.tag == "Breakable")
         {

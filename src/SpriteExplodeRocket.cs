@@ -1,0 +1,6 @@
+/// <summary>
+/// The explosion a rocket leaves: a SpriteExplode on its own prefab.
+/// </summary>
+public class SpriteExplodeRocket : SpriteExplode
+{
+}
