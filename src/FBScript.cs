@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Facebook.Unity;
 
 /// <summary>
@@ -9,15 +8,6 @@ using Facebook.Unity;
 public class FBScript : MonoBehaviour {
 
     public bool setScoreOK;
-
-    void Start()
-    {
-        // The level select shows the friends' total scores as soon as it opens.
-        if (FB.IsLoggedIn && SceneManager.GetActiveScene().buildIndex == 1)
-        {
-            GetUserFriends();
-        }
-    }
 
     public void GetUserFriends()
     {
