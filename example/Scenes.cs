@@ -30,8 +30,8 @@ public static partial class Scenes
     }
 
     /// "Start Menu": the persistent managers (GameControl, Music + MusicPlayer, ads, sign-in, custom level var), a
-    /// LevelManager for the scene buttons, the music and sound toggles (MusicButton), sign-in and a tweet
-    /// (SocialManager).
+    /// LevelManager for the scene buttons, the music and sound toggles (MusicButton), sign-in with its dbControl and a
+    /// tweet (SocialManager).
     public static void BuildStartMenu()
     {
         AddPersistentManagers();
@@ -49,6 +49,10 @@ public static partial class Scenes
         LevelKit.MakeButton("Level Editor Button", m, 540, 700, 500, 150, art, () => lm.LoadLevel("LevelEditor"));
         LevelKit.MakeButton("Quit Button", m, 540, 500, 500, 150, art, lm.QuitRequest);
         LevelKit.MakeButton("Login Button", m, 270, 250, 300, 120, art, () => FacebookManager.Instance.FBLogin());
+        // After a login here dbControl shows its loading menu while the player's data is saved and read back.
+        var db = new GameObject("Database").AddComponent<dbControl>();
+        db.gameObject.AddComponent<FBScript>();
+        db.loadingMenu = LevelKit.Panel("Loading Menu", c, art, false);
         var tweet = LevelKit.MakeButton("Twitter Button", m, 810, 250, 300, 120, art, null);
         tweet.onClick.AddListener(tweet.gameObject.AddComponent<SocialManager>().ShareToTwitter);
         AddMusicButtons(m, 540, 1350);

@@ -200,6 +200,19 @@ public class ServerJobsTests
         Assert.True(Find<LevelEditorManager>().saveMenu.activeSelf);
     }
 
+    [Fact]
+    public void StartMenuLogin_ShowsLoadingUntilThePlayerIsSavedAndRead()
+    {
+        World.Start("Start Menu");
+        var loading = Find<dbControl>().loadingMenu;
+        World.Tap("Login Button");
+        Assert.True(loading.activeSelf);
+        World.Run(0.2f);
+        Assert.False(loading.activeSelf);
+        Assert.Equal("Player", GameServers.Players[FB.User.Id].Name);
+        World.NoErrors();
+    }
+
     [Theory]
     [InlineData(900, 3, 500, 2)]
     [InlineData(500, 2, 900, 3)]
