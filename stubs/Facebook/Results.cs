@@ -23,17 +23,14 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IAccessTokenRefreshResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IAppLinkResult : IResult
     {
-        string Url { get; }
     }
 
     public class AccessToken

@@ -86,11 +86,6 @@ namespace GoogleMobileAds.Api
             MobileAdsHost.Shown.Add("Banner:" + Position);
         }
 
-        public void Hide()
-        {
-            IsVisible = false;
-        }
-
         public void Destroy()
         {
             IsVisible = false;
@@ -98,13 +93,12 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    // What an interstitial and a rewarded video share: a request loads at once (unless NoFill); showing uses it up.
+    public abstract class FullScreenAd
     {
-        private bool loaded;
+        protected bool loaded;
 
         public event EventHandler<EventArgs> OnAdClosed;
-
-        public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
@@ -120,8 +114,20 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            MobileAdsHost.Shown.Add("Interstitial");
+            Shown();
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+        }
+
+        protected abstract void Shown();
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId) { }
+
+        protected override void Shown()
+        {
+            MobileAdsHost.Shown.Add("Interstitial");
         }
 
         public void Destroy()
@@ -130,32 +136,16 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardedAd
+    public class RewardedAd : FullScreenAd
     {
-        private bool loaded;
-
         public event EventHandler<Reward> OnUserEarnedReward;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public RewardedAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request)
+        protected override void Shown()
         {
-            loaded = !MobileAdsHost.NoFill;
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
             MobileAdsHost.Shown.Add("RewardedAd");
             if (OnUserEarnedReward != null) OnUserEarnedReward(this, new Reward { Type = MobileAdsHost.RewardType, Amount = MobileAdsHost.RewardAmount });
-            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);   // normalized viewport rectangle
-        public Color backgroundColor { get; set; }
 
         // The first active, enabled camera tagged "MainCamera".
         public static Camera main

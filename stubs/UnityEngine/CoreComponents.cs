@@ -54,9 +54,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => World.AddInvoke(this, methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => World.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => World.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => World.IsInvoking(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
 
@@ -73,6 +71,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
-        public void StopAllCoroutines() => Coroutines.Stop(this, null);
     }
 }

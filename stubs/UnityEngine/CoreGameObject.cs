@@ -57,8 +57,6 @@ namespace UnityEngine
             if (was != now) World.ActiveChanged(this, now);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)

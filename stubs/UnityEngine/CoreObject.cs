@@ -56,7 +56,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => World.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
         public static Object FindObjectOfType(Type type) { var l = World.FindObjects(type, true); return l.Count > 0 ? l[0] : null; }
-        public static Object[] FindObjectsOfType(Type type) => World.FindObjects(type, false).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
@@ -74,12 +73,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-        public string oldName { get; }
-    }
+    // The namespace is imported by a script; the attribute is not used.
+    public class FormerlySerializedAsAttribute : Attribute { }
 }
 
 namespace UnityEngine.Assertions

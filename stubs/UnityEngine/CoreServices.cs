@@ -8,8 +8,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time => (float)World.time;
-        public static float unscaledTime => (float)World.unscaledTime;
-        public static float fixedTime => (float)World.fixedTime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -57,7 +55,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") =>
             values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
     }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -51,33 +50,18 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { Pose(out _, out _, out Vector3 s); return s; } }
 
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Pose(out Vector3 wp, out Quaternion wr, out Vector3 ws);
             return wp + wr * Vector3.Scale(ws, p);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         // Relative to the transform's own axes (Space.Self), as the engine's default.
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-
-        public Transform root
-        {
-            get { Transform t = this; while (t.parentT is not null) t = t.parentT; return t; }
-        }
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

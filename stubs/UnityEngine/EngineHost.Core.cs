@@ -70,7 +70,6 @@ namespace UnityEngine
         public static Vector3 MousePosition { get => Input.mouse; set => Input.mouse = value; }
         public static void SetMouseButton(int button, bool down) => Input.SetButton(button, down);
         public static void SetTouches(params Touch[] touches) => Input.touchList = (Touch[])(touches ?? new Touch[0]).Clone();
-        public static Vector3 Acceleration { get => Input.accel; set => Input.accel = value; }
 
         public static void SetScreen(int width, int height)
         {

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => mouse;
         public static Vector3 acceleration => accel;
         public static Touch[] touches => (Touch[])touchList.Clone();
-        public static int touchCount => touchList.Length;
         public static Touch GetTouch(int index) => touchList[index];
 
         public static bool GetMouseButton(int button) => Ok(button) && held[button];

@@ -11,7 +11,7 @@ namespace UnityEngine
         internal static readonly Assembly EngineAsm = typeof(Object).Assembly;
         internal static readonly List<GameObject> objects = new List<GameObject>();   // creation order
         internal static bool building;   // a scene builder runs: Awake/OnEnable wait
-        internal static double time, unscaledTime, fixedTime, fixedAccumulator;
+        internal static double time, fixedAccumulator;
         internal static int screenWidth = 1080, screenHeight = 1920;
 
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
@@ -184,9 +184,6 @@ namespace UnityEngine
             foreach (Invocation v in invokes)
                 if (v.target == (object)mb && (method == null || v.method == method)) v.cancelled = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Exists(v => !v.cancelled && v.target == (object)mb && v.method == method);
 
         static void RunInvokes()
         {
@@ -386,7 +383,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            unscaledTime += dt;
             time += Time.deltaTime;
             Input.BeginFrame();
 
@@ -396,7 +392,6 @@ namespace UnityEngine
             while (step > 0 && fixedAccumulator >= step - 1e-6)
             {
                 fixedAccumulator -= step;
-                fixedTime += step;
                 Time.deltaTime = step;
                 ForEachScript(i => i.FixedUpdate);
                 Physics2D.Simulate(step);
@@ -432,7 +427,7 @@ namespace UnityEngine
             Coroutines.all.Clear();
             hover = pressed = null;
             building = false;
-            time = unscaledTime = fixedTime = fixedAccumulator = 0;
+            time = fixedAccumulator = 0;
             Time.ResetHost();
             Input.ResetHost();
             screenWidth = 1080;

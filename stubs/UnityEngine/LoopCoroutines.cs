@@ -13,18 +13,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, Realtime, EndOfFrame, Fixed, Other }
+        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Other }
 
         internal MonoBehaviour owner;
         internal string name;
@@ -84,7 +78,6 @@ namespace UnityEngine
                 switch (y)
                 {
                     case WaitForSeconds w: c.wait = Coroutine.Wait.Seconds; c.until = World.time + w.seconds; break;
-                    case WaitForSecondsRealtime w: c.wait = Coroutine.Wait.Realtime; c.until = World.unscaledTime + w.seconds; break;
                     case WaitForEndOfFrame _: c.wait = Coroutine.Wait.EndOfFrame; break;
                     case WaitForFixedUpdate _: c.wait = Coroutine.Wait.Fixed; break;
                     case Coroutine _: case WWW _: case AsyncOperation _: c.wait = Coroutine.Wait.Other; break;
@@ -101,7 +94,6 @@ namespace UnityEngine
             {
                 case Coroutine.Wait.Frame: return later;
                 case Coroutine.Wait.Seconds: return later && World.time >= c.until - 1e-7;
-                case Coroutine.Wait.Realtime: return later && World.unscaledTime >= c.until - 1e-7;
                 case Coroutine.Wait.Other:
                     return later && (c.waitingOn is Coroutine o ? o.done : c.waitingOn is WWW w ? w.isDone : ((AsyncOperation)c.waitingOn).isDone);
                 default: return false;

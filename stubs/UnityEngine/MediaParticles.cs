@@ -1,9 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): particle systems holding their particles and play state.
+// Stand-in for the Unity engine (UnityEngine): particle systems holding their particles.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Particles come from Emit and SetParticles (there is no emission over time); they move by their velocity and
+    // Particles come from SetParticles (there is no emission over time); they move by their velocity and
     // die when their remaining lifetime runs out, measured in scaled time whenever the system is read or changed.
     public class ParticleSystem : Component
     {
@@ -20,15 +20,9 @@ namespace UnityEngine
         }
 
         public Color startColor = Color.white;
-        public float startLifetime = 5f;
-        public float startSpeed = 5f;
-        public float startSize = 1f;
         public bool playOnAwake = true;
-        bool? playState;   // null: not played or stopped yet, follows playOnAwake
         float clock = -1f;
         List<Particle> particles = new List<Particle>();
-
-        public bool isPlaying => playState ?? playOnAwake;
 
         public int particleCount { get { Advance(); return particles.Count; } }
 
@@ -54,33 +48,11 @@ namespace UnityEngine
         internal override void OnAttached()
         {
             clock = -1f;
-            playState = null;
         }
 
-        public void Play() { Advance(); playState = true; }
+        public void Play() { Advance(); }
 
-        public void Stop() { Advance(); playState = false; }
-
-        public void Clear() { Advance(); particles.Clear(); }
-
-        public void Emit(int count)
-        {
-            Advance();
-            for (int i = 0; i < count; i++)
-            {
-                Vector2 dir = Random.insideUnitCircle;
-                dir = dir.sqrMagnitude > 0 ? dir.normalized : Vector2.up;
-                particles.Add(new Particle
-                {
-                    position = transform.position,
-                    velocity = (Vector3)dir * startSpeed,
-                    color = startColor,
-                    size = startSize,
-                    remainingLifetime = startLifetime,
-                    startLifetime = startLifetime
-                });
-            }
-        }
+        public void Stop() { Advance(); }
 
         // Replaces the system's particles with the first `size` of the array; dead ones (lifetime <= 0) are dropped.
         public void SetParticles(Particle[] particles, int size)
@@ -90,8 +62,6 @@ namespace UnityEngine
             for (int i = 0; i < size && i < particles.Length; i++)
                 if (particles[i].remainingLifetime > 0f) this.particles.Add(particles[i]);
         }
-
-        public void SetParticles(Particle[] particles) => SetParticles(particles, particles.Length);
 
         public int GetParticles(Particle[] particles)
         {

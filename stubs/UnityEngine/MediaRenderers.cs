@@ -21,11 +21,8 @@ namespace UnityEngine
         }
 
         public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
-        public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out var c) ? c : Color.clear;
         public void SetTextureOffset(string propertyName, Vector2 value) => offsets[propertyName] = value;
-        public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var v) ? v : Vector2.zero;
         public void SetTextureScale(string propertyName, Vector2 value) => scales[propertyName] = value;
-        public Vector2 GetTextureScale(string propertyName) => scales.TryGetValue(propertyName, out var v) ? v : Vector2.one;
     }
 
     public class Renderer : Component
@@ -56,7 +53,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class LineRenderer : Renderer
@@ -64,12 +60,6 @@ namespace UnityEngine
         public float startWidth = 1f;
         public float endWidth = 1f;
         Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
-
-        public int positionCount
-        {
-            get => positions.Length;
-            set { var p = new Vector3[System.Math.Max(0, value)]; System.Array.Copy(positions, p, System.Math.Min(p.Length, positions.Length)); positions = p; }
-        }
 
         public void SetPosition(int index, Vector3 position)
         {

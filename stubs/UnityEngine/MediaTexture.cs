@@ -66,8 +66,6 @@ namespace UnityEngine
             pixels[y * width + x] = Store(color);
         }
 
-        public Color[] GetPixels() => GetPixels(0);
-
         public Color[] GetPixels(int miplevel) => (Color[])pixels.Clone();
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
@@ -156,8 +154,6 @@ namespace UnityEngine
 
         public Texture2D texture => tex;
         public Rect rect => spriteRect;
-        public Vector2 pivot => pivotPixels;
-        public float pixelsPerUnit => ppu;
 
         public Bounds bounds => new Bounds(
             new Vector3((spriteRect.width / 2f - pivotPixels.x) / ppu, (spriteRect.height / 2f - pivotPixels.y) / ppu, 0),

@@ -104,7 +104,6 @@ namespace UnityEngine
 
         public bool isDone => true;
         public string error => err;
-        public byte[] bytes => reply ?? new byte[0];
         public string text => reply == null ? "" : Encoding.UTF8.GetString(reply);
 
         // A reply that is not a PNG gives the engine's 8x8 stand-in picture, as the engine does.

@@ -20,8 +20,6 @@ namespace UnityEngine
             else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignored[layer1] & (1 << layer2)) != 0;
-
         // ---- shapes ----
 
         internal struct Shape

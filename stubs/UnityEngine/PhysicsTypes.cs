@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
     }
@@ -52,8 +51,6 @@ namespace UnityEngine
                     s.circle ? new Vector3(2 * s.r, 2 * s.r, 0) : new Vector3(2 * s.h.x, 2 * s.h.y, 0));
             }
         }
-
-        public bool OverlapPoint(Vector2 p) => Physics2D.ShapeOf(this, null).Contains(p);
     }
 
     public class BoxCollider2D : Collider2D
@@ -80,8 +77,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
         public Rigidbody2D otherRigidbody { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint2D[] contacts { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
     }
@@ -94,8 +89,6 @@ namespace UnityEngine
         public float distance;
         public float fraction;
         public Collider2D collider;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IPointerClickHandler
     {
-        void OnPointerClick(PointerEventData eventData);
     }
 
     public class BaseEventData

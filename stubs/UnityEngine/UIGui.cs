@@ -1,18 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI (GUI, GUILayout) that records labels and answers host clicks.
 namespace UnityEngine
 {
-    public class GUIStyle
-    {
-        public int fontSize;
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { if (other != null) fontSize = other.fontSize; }
-    }
-
     public sealed class GUILayoutOption
     {
-        internal readonly string kind;
-        internal readonly float value;
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
     }
 
     public static class GUI
@@ -35,9 +25,6 @@ namespace UnityEngine
             EngineHost.pendingGUIClicks.RemoveAt(i);
             return true;
         }
-
-        public static void Label(Rect position, string text) => RecordLabel(text);
-        public static bool Button(Rect position, string text) => TakeClick(text);
     }
 
     // Nothing is drawn: layout calls place nothing; labels are recorded and buttons answer host clicks.
@@ -47,21 +34,10 @@ namespace UnityEngine
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static void FlexibleSpace() { }
         public static void Space(float pixels) { }
 
         public static void Label(string text, params GUILayoutOption[] options) => GUI.RecordLabel(text);
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.RecordLabel(text);
         public static bool Button(string text, params GUILayoutOption[] options) => GUI.TakeClick(text);
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.TakeClick(text);
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-
-        public static GUILayoutOption Width(float width) => new GUILayoutOption("Width", width);
-        public static GUILayoutOption Height(float height) => new GUILayoutOption("Height", height);
-        public static GUILayoutOption MinWidth(float width) => new GUILayoutOption("MinWidth", width);
-        public static GUILayoutOption MinHeight(float height) => new GUILayoutOption("MinHeight", height);
     }
 }

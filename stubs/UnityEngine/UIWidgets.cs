@@ -11,8 +11,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 
         internal void CopyListenersFrom(UnityEvent other) => listeners = other.listeners.ConvertAll(Copier.Rebind);
@@ -24,7 +22,6 @@ namespace UnityEngine.UI
     // Graphics with raycastTarget are what EventSystem.RaycastAll hits.
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
         public bool raycastTarget = true;
     }
 
