@@ -50,14 +50,9 @@ public static partial class Scenes
         Transform r = root.transform;
 
         // A 12-unit wide column (9:16), so the camera shows y -10.67..10.67; AdjustCamera letterboxes it.
-        var camGo = LevelKit.Obj("Main Camera", r, 0, 0, -10);
-        camGo.tag = "MainCamera";
-        var cam = camGo.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = 32f / 3f;
-        camGo.AddComponent<AdjustCamera>();
-        var shake = camGo.AddComponent<ScreenShake>();
-        shake.camTransform = camGo.transform;
+        var cam = MenuCamera(r);
+        var shake = cam.gameObject.AddComponent<ScreenShake>();
+        shake.camTransform = cam.transform;
         shake.shakeDuration = 0f;
 
         // Walls: 0.5 wide beside the 11-unit play area (the paddle's clamp), the top one above the monsters' lane.

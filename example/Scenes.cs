@@ -323,10 +323,10 @@ public static partial class Scenes
     // The custom level's name and state, carried between showcase, editor and custom level (first copy survives).
     static void AddCustomLevelVar() => new GameObject("PersistentCustomLevelVar").AddComponent<PersistentCustomLevelVar>();
 
-    // The menu camera: what AdjustCanvas reads (AdjustCamera) and what mouse messages go through.
-    static Camera MenuCamera()
+    // The main camera (menus and levels): what AdjustCanvas reads (AdjustCamera) and what mouse messages go through.
+    static Camera MenuCamera(Transform parent = null)
     {
-        var go = LevelKit.Obj("Main Camera", null, 0, 0, -10);
+        var go = LevelKit.Obj("Main Camera", parent, 0, 0, -10);
         go.tag = "MainCamera";
         var cam = go.AddComponent<Camera>();
         cam.orthographic = true;
