@@ -197,6 +197,10 @@ public static partial class Scenes
         LevelKit.MakeButton("Replay Button", pause.transform, 540, 1000, 500, 150, buttonArt, lm.ReplayLevel);
         LevelKit.MakeButton("Level Select Button", pause.transform, 540, 800, 500, 150, buttonArt, () => lm.LoadLevel("LevelSelect"));
         LevelKit.MakeButton("Quit Button", pause.transform, 540, 600, 500, 150, buttonArt, lm.QuitRequest);
+        // The options, menu and level select panels open from here; built last, they lie over the pause menu.
+        LevelKit.MakeButton("Options Button", pause.transform, 220, 1450, 280, 130, buttonArt, lm.ShowOptionsPanel);
+        LevelKit.MakeButton("Menu Button", pause.transform, 540, 1450, 280, 130, buttonArt, lm.ShowMenu);
+        LevelKit.MakeButton("Level Select Panel Button", pause.transform, 860, 1450, 280, 130, buttonArt, lm.ShowLevelSelect);
         var musicGo = LevelKit.Ui("Music Buttons", pause.transform, 540, 400, 400, 150).gameObject;
         var musicButton = musicGo.AddComponent<MusicButton>();
         musicButton.musicOnSprite = LevelKit.Art(64, 64, Color.green, 100);
@@ -283,7 +287,9 @@ public static partial class Scenes
         lm.optionsPanel = LevelKit.Panel("Options Panel", c, panelArt, false);
         LevelKit.MakeButton("Close Button", lm.optionsPanel.transform, 540, 600, 500, 150, buttonArt, lm.HideOptionsPanel);
         lm.menuPanel = LevelKit.Panel("Menu Panel", c, panelArt, false);
+        LevelKit.MakeButton("Close Button", lm.menuPanel.transform, 540, 600, 500, 150, buttonArt, lm.HideMenu);
         lm.levelSelect = LevelKit.Panel("Level Select Panel", c, panelArt, false);
+        LevelKit.MakeButton("Close Button", lm.levelSelect.transform, 540, 600, 500, 150, buttonArt, lm.HideLevelSelect);
         var loading = LevelKit.Panel("Loading Screen", c, panelArt, false);
         lm.loadingScreen = loading.GetComponent<Image>();
         db.loadingMenu = LevelKit.Panel("Loading Menu", c, panelArt, false);

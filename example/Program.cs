@@ -1,7 +1,9 @@
 // The start: registers the build list, loads the scene named by the first argument (default "Level_1") and runs the
 // player loop in game time with touches read from standard input, one a line: "down X Y", "move X Y", "up",
 // "wait SECONDS" (screen pixels; down/move/up also move the mouse and its button, as a phone's engine does, and a
-// press released over the same UI button clicks it). After each line and at the end it prints what the scene shows.
+// press released over the same UI button clicks it), "type TEXT" (the keyboard: into the input field last pressed),
+// "gui LABEL" (presses the GUI button with that label). After each line and at the end it prints what the scene shows;
+// once the game asks to quit, it ends after that frame, as the player closes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,6 +19,7 @@ static class Program
     static Vector2 touchAt;
     static bool held;
     static Button pressed;
+    static InputField focused;
 
     static int Main(string[] args)
     {
@@ -32,6 +35,7 @@ static class Program
         {
             string[] p = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (p.Length == 0 || p[0].StartsWith("#")) continue;
+            string rest = line.Trim().Substring(p[0].Length).Trim();
             try
             {
                 switch (p[0])
@@ -40,7 +44,9 @@ static class Program
                     case "move": Move(Pos(p)); break;
                     case "up": Up(); break;
                     case "wait": Wait(float.Parse(p[1], CultureInfo.InvariantCulture)); break;
-                    default: Console.WriteLine("? down X Y | move X Y | up | wait SECONDS"); continue;
+                    case "type": TypeText(rest); break;
+                    case "gui": EngineHost.ClickGUIButton(rest); EngineHost.Step(Frame); break;
+                    default: Console.WriteLine("? down X Y | move X Y | up | wait SECONDS | type TEXT | gui LABEL"); continue;
                 }
             }
             catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException)
@@ -49,9 +55,10 @@ static class Program
                 continue;
             }
             Print(line.Trim());
+            if (EngineHost.QuitRequested) return 0;
         }
         Wait(10f);
-        Print("end");
+        Print(EngineHost.QuitRequested ? "quit" : "end");
         return 0;
     }
 
@@ -72,7 +79,10 @@ static class Program
         Touch(TouchPhase.Began, at);
         EngineHost.SetMouseButton(0, true);
         held = true;
-        pressed = ButtonAt(at);
+        GameObject hit = UiAt(at);
+        pressed = hit?.GetComponentInParent<Button>();
+        InputField field = hit?.GetComponentInParent<InputField>();
+        if (field != null) focused = field;
         EngineHost.Step(Frame);
         Hold();
     }
@@ -92,7 +102,7 @@ static class Program
         EngineHost.SetMouseButton(0, false);
         held = false;
         // The event system clicks a button released over the one it was pressed on.
-        Button over = ButtonAt(touchAt);
+        Button over = UiAt(touchAt)?.GetComponentInParent<Button>();
         if (pressed != null && pressed == over && pressed.interactable && pressed.isActiveAndEnabled)
         {
             try { pressed.onClick.Invoke(); }
@@ -108,17 +118,25 @@ static class Program
 
     static void Wait(float seconds)
     {
-        for (int i = (int)Math.Round(seconds / Frame); i > 0; i--) EngineHost.Step(Frame);
+        for (int i = (int)Math.Round(seconds / Frame); i > 0 && !EngineHost.QuitRequested; i--) EngineHost.Step(Frame);
     }
 
-    // The button under a screen point: the topmost UI object there, or the button it belongs to.
-    static Button ButtonAt(Vector2 at)
+    // The keyboard types into the input field last pressed; one frame runs.
+    static void TypeText(string text)
+    {
+        if (focused == null) Console.WriteLine("? no input field pressed");
+        else focused.text = text;
+        EngineHost.Step(Frame);
+    }
+
+    // The topmost UI object at a screen point, or null.
+    static GameObject UiAt(Vector2 at)
     {
         EventSystem es = EventSystem.current;
         if (es == null) return null;
         var hits = new List<RaycastResult>();
         es.RaycastAll(new PointerEventData(es) { position = at }, hits);
-        return hits.Count == 0 ? null : hits[0].gameObject.GetComponentInParent<Button>();
+        return hits.Count == 0 ? null : hits[0].gameObject;
     }
 
     // A level: score, lives, bricks left and the screen that is up. Other scenes: active panels and visible texts.
@@ -129,7 +147,8 @@ static class Program
         var lose = UnityEngine.Object.FindObjectOfType<LoseCollider>();
         if (lm != null && lose != null)
         {
-            string screen = Shown(lm.winScreen) ? "win" : Shown(lm.loseScreen) ? "lose" : Shown(lm.pauseMenu) ? "pause"
+            string screen = Shown(lm.winScreen) ? "win" : Shown(lm.loseScreen) ? "lose" : Shown(lm.optionsPanel) ? "options"
+                : Shown(lm.menuPanel) ? "menu" : Shown(lm.levelSelect) ? "level select" : Shown(lm.pauseMenu) ? "pause"
                 : Shown(lm.preLevelScreen) ? "pre-level" : "play";
             Console.WriteLine($"[{scene}] {what}: score {lm.levelExp}, lives {lose.lives}, bricks {lm.brickNumber}, screen {screen}" + Errors());
             return;

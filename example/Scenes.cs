@@ -15,6 +15,10 @@ public static partial class Scenes
     public static void RegisterAll()
     {
         Servers.GameServers.Start();
+        // The project's time settings: a fixed step short enough that a ball moves less than its radius a step (up to
+        // 14 units/s), which ColliderBall's bounce needs, and that every 60 Hz frame holds one (LaunchManager reads
+        // touches in FixedUpdate).
+        Time.fixedDeltaTime = 0.01f;
         EngineHost.RegisterScene("Start Menu", BuildStartMenu);
         EngineHost.RegisterScene("LevelSelect", BuildLevelSelect);
         for (int i = 1; i <= LevelCount; i++)
@@ -158,7 +162,23 @@ public static partial class Scenes
         Transform c = MenuCanvas();   // its EventSystem stays at the root: the play test's canvas uses it too
         c.SetParent(e, true);
 
-        // Save menu: the level's name, an error line, save and close.
+        // Palette and tools, below the grid.
+        for (int i = 0; i < colours.Length; i++)
+        {
+            string colour = colours[i];
+            float x = 90 + (i % 7) * 150, y = i < 7 ? 1000 : 870;
+            LevelKit.MakeButton(colour, c, x, y, 130, 100, palette[i].GetComponent<SpriteRenderer>().sprite, () => lem.ChangeSelected(colour));
+        }
+        LevelKit.MakeButton("Eraser", c, 990, 870, 130, 100, art, lem.SelectEraser);
+        var playTest = new GameObject("Play Test Level").AddComponent<PlayTestLevel>();
+        LevelKit.MakeButton("Clean Grid Button", c, 150, 720, 250, 110, art, lem.CleanGrid);
+        LevelKit.MakeButton("Save Button", c, 410, 720, 250, 110, art, lem.OpenSaveOptions);
+        LevelKit.MakeButton("Load Button", c, 670, 720, 250, 110, art, lem.OLM);
+        LevelKit.MakeButton("Play Button", c, 930, 720, 250, 110, art, playTest.Play);
+        LevelKit.MakeButton("Showcase Button", c, 280, 560, 400, 110, art, lem.GoToShowcase);
+        LevelKit.MakeButton("Play Test Scene Button", c, 800, 560, 400, 110, art, lem.PlayTest);
+
+        // Save menu: the level's name, an error line, save and close. Built after the palette and tools: it lies over them.
         var save = LevelKit.Panel("Save Menu", c, panelArt, false);
         lem.saveMenu = save;
         var input = LevelKit.Picture("Level Name Input", save.transform, 540, 1200, 800, 120, art).gameObject.AddComponent<InputField>();
@@ -180,24 +200,9 @@ public static partial class Scenes
                 MakeCell(cell, save, cellArt);
             }
 
-        // Palette and tools, below the grid.
-        for (int i = 0; i < colours.Length; i++)
-        {
-            string colour = colours[i];
-            float x = 90 + (i % 7) * 150, y = i < 7 ? 1000 : 870;
-            LevelKit.MakeButton(colour, c, x, y, 130, 100, palette[i].GetComponent<SpriteRenderer>().sprite, () => lem.ChangeSelected(colour));
-        }
-        LevelKit.MakeButton("Eraser", c, 990, 870, 130, 100, art, lem.SelectEraser);
-        var playTest = new GameObject("Play Test Level").AddComponent<PlayTestLevel>();
-        LevelKit.MakeButton("Clean Grid Button", c, 150, 720, 250, 110, art, lem.CleanGrid);
-        LevelKit.MakeButton("Save Button", c, 410, 720, 250, 110, art, lem.OpenSaveOptions);
-        LevelKit.MakeButton("Load Button", c, 670, 720, 250, 110, art, lem.OLM);
-        LevelKit.MakeButton("Play Button", c, 930, 720, 250, 110, art, playTest.Play);
-        LevelKit.MakeButton("Showcase Button", c, 280, 560, 400, 110, art, lem.GoToShowcase);
-        LevelKit.MakeButton("Play Test Scene Button", c, 800, 560, 400, 110, art, lem.PlayTest);
-
         // Load list: a row a saved level (prefab: a button with the level's name); a click loads it into the grid.
         lem.loadMenu = LevelKit.Panel("Load Menu", c, panelArt, false);
+        RowLayout(lem.loadMenu, 300, 100, 40);
         var row = LevelKit.MakeButton("Level Loader", null, 0, 0, 300, 100, art, null);
         row.gameObject.AddComponent<LevelNameHolder>();
         var rowName = LevelKit.Label("LevelName", row.transform, 0, 0, 280, 80, "");
@@ -249,6 +254,7 @@ public static partial class Scenes
         var content = LevelKit.Ui("Content", view.transform, 540, 1100, 1000, 0);
         sm.scrollRect.content = content;
         sm.scoreScrollList = content.gameObject;
+        RowLayout(content.gameObject, 300, 220, 20);   // three to a row, 240 a row as GetLevels sizes the content
 
         // A row: the level's picture as the button's image, its name, author and likes; a click shows the details.
         var row = LevelKit.MakeButton("Level Loader", null, 540, 1600, 300, 220, art, null);
@@ -359,6 +365,14 @@ public static partial class Scenes
         if (adjust) go.AddComponent<AdjustCanvas>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         return go.transform;
+    }
+
+    // The layout group that places a list's rows (cells of w x h, space apart).
+    static void RowLayout(GameObject list, float w, float h, float space)
+    {
+        var grid = list.AddComponent<GridLayoutGroup>();
+        grid.cellSize = new Vector2(w, h);
+        grid.spacing = new Vector2(space, space);
     }
 
     static Sprite ButtonArt() => LevelKit.Art(64, 32, Color.white, 100);

@@ -102,6 +102,8 @@ public class GameControl : MonoBehaviour {
                 case "fbRockets": fbRockets = ReadBool(value, fbRockets); break;
             }
         }
+        // The total is the sum of the saved best scores, whatever total the file last held.
+        AccumulateExperience();
     }
 
     static string ToText(int value)

@@ -18,6 +18,7 @@ public class ParticleTest : MonoBehaviour
         if (Input.GetMouseButtonUp(0) )
         
         {
+            playParticle.Play(Camera.main.ScreenToWorldPoint(Input.mousePosition));
         }
     }
 

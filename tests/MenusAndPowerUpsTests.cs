@@ -110,12 +110,17 @@ public class MenusAndPowerUpsTests
                 World.Run(10.1f);
                 Assert.Equal((3f, false), (paddle.GetComponent<BoxCollider2D>().size.x, paddle.GetComponent<Animator>().GetBool("BigPaddle")));
                 break;
-            case "Magnetic Field":   // a ball falling past the paddle bounces off the field, which then goes
-                GameObject field = GameObject.FindGameObjectWithTag("MagneticField");
-                ball.transform.position = new Vector3(3, -7, 0);
-                ball.velocity = new Vector2(0, -10);
-                Assert.True(World.RunUntil(() => field == null, 1f));
-                Assert.True(ball != null && ball.velocity.y > 0);
+            case "Magnetic Field":   // a ball falling past the paddle bounces off the field, which then goes; every time
+                for (int i = 0; i < 8; i++)
+                {
+                    if (i > 0) Catch(prefab, noExp);
+                    GameObject field = GameObject.FindGameObjectWithTag("MagneticField");
+                    ball.transform.position = new Vector3(3, -7 + 0.025f * i, 0);   // a step's way apart
+                    ball.velocity = new Vector2(0, -10);
+                    Assert.True(World.RunUntil(() => field == null, 1f));
+                    Assert.True(ball != null && ball.velocity.y > 0, "try " + i);
+                    ball.velocity = Vector2.zero;
+                }
                 Assert.Equal(2, World.Find<LoseCollider>().lives);
                 break;
             case "Multi Ball":       // two more balls at -30 and +30 degrees from the ball's (6, 8)
@@ -171,10 +176,14 @@ public class MenusAndPowerUpsTests
         Assert.Equal((1f, false, false), (Time.timeScale, paddle.paused, MobileAdsHost.BannerVisible));
         World.Run(0.1f);
         Assert.NotEqual(at, ball.position);
-        World.Find<LevelManager>().ShowOptionsPanel();
-        World.Tap("Close Button");
-        Assert.Null(World.Go("Options Panel"));
         World.Tap("Pause Button");
+        foreach (var (open, panel) in new[] { ("Options Button", "Options Panel"), ("Menu Button", "Menu Panel"), ("Level Select Panel Button", "Level Select Panel") })
+        {
+            World.Tap(open);
+            Assert.NotNull(World.Go(panel));
+            World.Tap("Close Button");
+            Assert.Null(World.Go(panel));
+        }
         World.Tap("Quit Button");
         Assert.True(EngineHost.QuitRequested);
         World.NoErrors();

@@ -86,6 +86,21 @@ public class PlayTests
         World.Run(0.3f);
         Assert.Equal(-3f, paddle.transform.position.x, 2);
         World.NoErrors();
+
+        // Presses on the pre-level Play button and on the rocket button launch nothing, at every phase of the 60 Hz
+        // frames against the fixed step (the launcher reads a touch's first phase in FixedUpdate).
+        for (int phase = 0; phase < 6; phase++)
+        {
+            World.Start("Level_1");
+            for (int i = 0; i < phase; i++) EngineHost.Step(World.Frame);
+            World.Touch(TouchPhase.Began, 540, 600);
+            World.Tap("Play Button");   // the click as the finger lifts
+            World.Touch(TouchPhase.Ended, 540, 600);
+            World.Touch(TouchPhase.Began, 990, 110);
+            World.Touch(TouchPhase.Ended, 990, 110);
+            World.Run(0.2f);
+            Assert.True(Ball().velocity == Vector2.zero, "phase " + phase);
+        }
     }
 
     [Fact]

@@ -79,11 +79,17 @@ public class ServerJobsTests
 
         World.Tap("Clean Grid Button");
         Assert.True(Painted().Length == 0 && Grid().All(c => c.transform.childCount == 0));
+        World.Tap("Red");
+        Paint(10);
+        SaveAs("Red Row");
+        World.Tap("Clean Grid Button");
         World.Tap("Load Button");
         World.Run(0.1f);
-        Row(Find<LevelEditorManager>().loadMenu.transform, "Blue Row").onClick.Invoke();
+        Transform list = Find<LevelEditorManager>().loadMenu.transform;
+        World.Tap(Row(list, "Blue Row"), "the first row");   // the rows lie apart: the first isn't under the second
         World.Run(0.1f);
         Assert.Equal(10, Painted().Count(c => c.objectIndex == 7 && c.transform.childCount == 1));
+        Assert.Equal(10, Painted().Length);
         World.Tap("Showcase Button");
         Assert.Equal("Showcase", SceneManager.GetActiveScene().name);
         World.NoErrors();
@@ -93,16 +99,17 @@ public class ServerJobsTests
     public void J16_Showcase()
     {
         World.Start("Start Menu");
-        ShareLevel("Old Wall", "Bob", "201", 10);
         ShareLevel("Red Wall", "Cy", "202", 12);
+        ShareLevel("Old Wall", "Bob", "201", 10);
         World.Tap("Login Button");
+        World.Run(8.1f);   // the loading menu after a login
         World.Tap("Showcase Button");
         World.Run(0.1f);
         var sm = Find<ShowcaseManager>();
         Transform list = sm.scoreScrollList.transform, row = Row(list, "Red Wall").transform;
         Assert.Equal(2, list.childCount);
         Assert.True(Label(row, "LevelAuthor").text == "Cy" && Label(row, "LevelLikes").text == "0" && row.GetComponent<Image>().sprite.texture.width == 128);
-        row.GetComponent<Button>().onClick.Invoke();
+        World.Tap(row.GetComponent<Button>(), "the first row");   // the rows lie apart: the first isn't under the second
         Assert.True(sm.levelDetails.activeSelf && Label(sm.levelDetails.transform, "LevelName").text == "red wall");
         World.Tap("Like Button");
         World.Tap("Like Button");
@@ -115,7 +122,7 @@ public class ServerJobsTests
         Assert.Equal(12, Painted().Count(c => c.objectIndex == 7));
         World.Tap("Showcase Button");
         World.Run(0.1f);
-        Row(Find<ShowcaseManager>().scoreScrollList.transform, "Red Wall").onClick.Invoke();
+        World.Tap(Row(Find<ShowcaseManager>().scoreScrollList.transform, "Red Wall"), "Red Wall");
         World.Tap("Play Button");
         World.Run(0.1f);
         Transform bricks = GameObject.Find("Bricks").transform;

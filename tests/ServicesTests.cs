@@ -27,7 +27,7 @@ public class ServicesTests
         World.Start("Start Menu");
         GameControl gc = GameControl.control;
         Music music = World.Find<Music>();
-        gc.wonLevelsSaved = 5; gc.levelsExp[3] = 840; gc.levelsStarsSaved[3] = 2; gc.Rockets = 4; gc.fbRockets = true;
+        gc.wonLevelsSaved = 5; gc.levelsExp[3] = 840; gc.levelsExp[4] = 600; gc.levelsStarsSaved[3] = 2; gc.Rockets = 4; gc.fbRockets = true;
         gc.Save();
         World.Tap("Play Button");
         Assert.Equal("LevelSelect", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -39,6 +39,7 @@ public class ServicesTests
         World.Start("Start Menu", keepData: true);
         gc = GameControl.control;
         Assert.Equal((5, 840, 2, 4, true), (gc.wonLevelsSaved, gc.levelsExp[3], gc.levelsStarsSaved[3], gc.Rockets, gc.fbRockets));
+        Assert.Equal(1440, gc.accumulatedExperience);   // the total of the saved best scores
         World.NoErrors();
     }
 
@@ -107,6 +108,9 @@ public class ServicesTests
     public void J20_SdkDemoMenus()
     {
         World.Start("FBDemo");
+        EngineHost.ClickGUIButton("Refresh Access Token");   // not signed in yet: the error shows
+        EngineHost.Step(World.Frame);
+        Assert.Contains("No active access token to refresh", EngineHost.GUILabels);
         FacebookManager.Instance.FBLogin();
         FB.AppLinkUrl = "https://app.example/level/7";
         EngineHost.ClickGUIButton("Refresh Access Token");
@@ -145,6 +149,7 @@ public class ServicesTests
         MobileAdsHost.NoFill = true;
         World.Tap("Rocket Button");
         World.Tap("Watch Video Button");
+        World.Tap("Accept Button");
         GameControl.control.Rockets = 0;
         rockets.CheckRocketsButton();
         Assert.False(World.Go("Rocket Button").GetComponent<Button>().interactable);

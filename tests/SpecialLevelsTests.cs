@@ -269,11 +269,15 @@ public class SpecialLevelsTests
         Assert.Equal(144, parts.Length);   // a particle a 10 x 10 pixel block of the 128 x 128 sprite
         Assert.All(parts, q => Assert.True(Math.Abs(q.color.g - 0.5f) < 0.01f && q.color.r == 1f && Math.Abs(q.position.x) <= 1f && Math.Abs(q.position.y - 2f) <= 1.1f));
 
-        World.Find<PlayParticle>().Play(new Vector3(1, 2, 5));
-        Assert.Same(World.Find<PlayParticle>(), World.Find<ParticleTest>().playParticle);
-        Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), s => s.name == "Particle(Clone)" && s.transform.position == new Vector3(1, 2, -1));
+        Vector3 other = Camera.main.WorldToScreenPoint(new Vector3(1, -3, 0));   // each release plays a particle there
+        World.Touch(TouchPhase.Began, other.x, other.y);
+        World.Touch(TouchPhase.Ended, other.x, other.y);
+        var played = Object.FindObjectsOfType<ParticleSystem>().Where(s => s.name == "Particle(Clone)").Select(s => s.transform.position).ToList();
+        Assert.Equal(2, played.Count);
+        Assert.Contains(played, p => (p - new Vector3(0, 2, -1)).magnitude < 0.01f);
+        Assert.Contains(played, p => (p - new Vector3(1, -3, -1)).magnitude < 0.01f);
         World.Run(0.5f);
-        Assert.Contains("Number of particle systems: 2", EngineHost.GUILabels);
+        Assert.Contains("Number of particle systems: 3", EngineHost.GUILabels);
         Assert.Contains(EngineHost.GUILabels, l => l.StartsWith("Number of particles: ") && int.Parse(l.Substring(21)) is > 0 and <= 144);
         World.NoErrors();
     }

@@ -60,12 +60,14 @@ static class World
         Touch(TouchPhase.Ended, x1, y1);
     }
 
-    // The player taps a button by its object's name: it must be showing and interactable.
-    public static void Tap(string name)
+    // The player taps a button (by its object's name): it must be showing, interactable and on top at its centre.
+    public static void Tap(string name) => Tap(Go(name)?.GetComponent<Button>(), name);
+
+    public static void Tap(Button b, string name)
     {
-        Button b = Go(name)?.GetComponent<Button>();
         Assert.True(b != null, name + " is not showing");
         Assert.True(b.interactable, name + " is not interactable");
+        Assert.True(UiAt(b.transform.position.x, b.transform.position.y)?.GetComponentInParent<Button>() == b, name + " is covered");
         b.onClick.Invoke();
         EngineHost.Step(Frame);
     }

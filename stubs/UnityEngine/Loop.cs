@@ -403,6 +403,7 @@ namespace UnityEngine
             RunInvokes();
             Coroutines.Resume(null);
             ForEachScript(i => i.LateUpdate);
+            UI.GridLayoutGroup.LayoutScene();
             ForEachScript(i => i.OnGUI);
             Coroutines.Resume(Coroutine.Wait.EndOfFrame);
             RunDestroys();
