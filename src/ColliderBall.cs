@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -24,6 +25,8 @@ public class ColliderBall : MonoBehaviour
 	private Camera mainCamera;
 	private Brick collidedBrick;
 	private bool alreadyTriggered = false;
+	// What the ball has hit since it entered it: the stay check leaves these until the ball leaves them.
+	private List<Collider2D> handledColliders = new List<Collider2D>();
 	private int ballUp;
 	private int ballDown;
 	private int ballLeft;
@@ -65,6 +68,7 @@ public class ColliderBall : MonoBehaviour
 		if (!alreadyTriggered || RainbowMode)
 		{
 			alreadyTriggered = true;
+			handledColliders.Add(collider);
 
 			if (RainbowMode)
 			{
@@ -310,9 +314,10 @@ public class ColliderBall : MonoBehaviour
 			myRigidbody.velocity = new Vector2(velX + Mathf.Sign(velX) * randomX, -(Mathf.Abs(velY) + randomY)).normalized * paddle.globalBallVelocity;
 		}
 		// Corrección de los collision problems
-		else if (!alreadyTriggered || RainbowMode)
+		else if ((!alreadyTriggered || RainbowMode) && !handledColliders.Contains(collider))
         {
 			alreadyTriggered = true;
+			handledColliders.Add(collider);
 
 			if (RainbowMode)
 			{
@@ -369,5 +374,10 @@ public class ColliderBall : MonoBehaviour
                 }
             }
         }
+	}
+
+	void OnTriggerExit2D(Collider2D collider)
+	{
+		handledColliders.Remove(collider);
 	}
 }

@@ -42,8 +42,8 @@ public class MonsterMovement : MonoBehaviour
         colliderWidth = myCollider.size.x;
         colliderHeight = myCollider.size.y;
 
-        // step is taken once from the first frame's deltaTime, so speed stays tied to that frame's
-        // length.
+        // step is the distance of one frame; Update sets it again each frame, so speed is in units
+        // per second whatever the frame's length.
         step = speed * Time.deltaTime;
 
         InvokeRepeating("Movement", startMovementTime, repeatMovementTime);
@@ -53,7 +53,7 @@ public class MonsterMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        step = speed * Time.deltaTime;
     }
 
     void Movement()

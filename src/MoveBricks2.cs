@@ -41,9 +41,9 @@ public class MoveBricks2 : MonoBehaviour
         transform.position = Vector3.MoveTowards(transform.position, nextPosition, step);
         if (transform.position == nextPosition)
         {
-            // Back at the start, i becomes -1 so the increment below restarts the path at entry 0;
-            // with an empty array it stays at the start.
-            if (transform.position == firstPosition)
+            // Back at the start after the last entry, i becomes -1 so the increment below restarts
+            // the path at entry 0; with an empty array it stays at the start.
+            if (i >= arrayLenght)
             {
                 i = -1;
             }

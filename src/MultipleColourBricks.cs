@@ -12,7 +12,7 @@ public class MultipleColourBricks : MonoBehaviour
 
     /// <summary>
     /// Shared by all bricks: rises once per brick tagged "Breakable" in Start and falls when one is
-    /// destroyed through HandleHits.
+    /// destroyed.
     /// </summary>
     public static int breakableCount = 0;
     public AudioClip crack;
@@ -165,11 +165,15 @@ public class MultipleColourBricks : MonoBehaviour
     }
 
     /// <summary>
-    /// One-hit destruction for fireballs and missiles; unlike HandleHits it leaves breakableCount
-    /// unchanged.
+    /// One-hit destruction for fireballs and missiles; a breakable brick lowers breakableCount, as
+    /// in HandleHits.
     /// </summary>
     private void HandleMultiHits(Collider2D co2)
     {
+        if (isBreakable)
+        {
+            breakableCount--;
+        }
         if (co2.transform.gameObject.name == "Missile(Clone)")
         {
             PuffSmokeRocket();

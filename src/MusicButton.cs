@@ -31,8 +31,9 @@ public class MusicButton : MonoBehaviour
     IEnumerator CheckMusicAndSound()
     {
         // Waiting for the frame's end lets other Start methods run first, so Music's state has
-        // settled before the icons are picked.
+        // settled, and a scene's own copy has left the kept one, before the icons are picked.
         yield return new WaitForEndOfFrame();
+        musicPlayer = Music.instance;
 
         if (musicPlayer.MusicOn)
         {

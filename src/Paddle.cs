@@ -201,8 +201,9 @@ public class Paddle : MonoBehaviour
     private void MoveWithAccelerometer()
     {
         transform.Translate(Input.acceleration.x / 2, 0, 0);
-        // Bounds are fixed to the 16-wide layout (about -6.26 to 6.26) whatever wuAncho is.
-        float posX = Mathf.Clamp(transform.position.x, paddleLength / 2 + 0.24f - 8, 16 - paddleLength / 2 - 0.24f - 8);
+        // The paddle keeps 0.24 inside the walls of the level's width: about -6.26 to 6.26 when 16
+        // wide, -3.76 to 3.76 when 12 wide.
+        float posX = Mathf.Clamp(transform.position.x, paddleLength / 2 + anchoParedes + 0.24f - wuAncho / 2, wuAncho - paddleLength / 2 - anchoParedes - 0.24f - wuAncho / 2);
 		transform.position = new Vector3(posX, transform.position.y, transform.position.z);
     }
 

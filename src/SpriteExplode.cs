@@ -39,7 +39,9 @@ public class SpriteExplode : MonoBehaviour
 
         ParticleSystem.Particle[] particles = new ParticleSystem.Particle[w * h];
 
-        Color[] colors = sprite.texture.GetPixels(30, 30, w, h);
+        // One pixel every 10 across the sprite's own rectangle of its texture.
+        Color[] colors = new Color[w * h];
+        for (int k = 0; k < colors.Length; k++) colors[k] = sprite.texture.GetPixel(x + k % w * 10, y + k / w * 10);
 
         ParticleSystem.Particle p = new ParticleSystem.Particle();
         p.size = 0.1f;

@@ -116,7 +116,10 @@ public class TestBricks : MonoBehaviour
 
     void HandleMultiHits(Collider2D co2)
     {
-
+        if (isBreakable)
+        {
+            breakableCount--;
+        }
         if (co2.transform.gameObject.name == "Missile(Clone)")
         {
             PuffSmokeRocket();

@@ -203,6 +203,22 @@ public class PlayTests
         Assert.True(gold != null);
     }
 
+    // A ball that skims a brick's top at 15 degrees stays in it for a few steps after the bounce: one hit, not one a step.
+    [Fact]
+    public void SkimmingBallHitsABrickOnce()
+    {
+        Play();
+        Launch();
+        GameObject brick = BrickAt("Breakable", 4.5f, 7.5f);
+        Rigidbody2D ball = Ball();
+        ball.transform.position = new Vector3(4.8f, 7.85f, 0);
+        ball.velocity = new Vector2(-9.66f, -2.59f);
+        EngineHost.Step(0.02f);
+        EngineHost.Step(0.02f);
+        Assert.True(brick != null && ball.velocity.y > 0);
+        Assert.Same(brick.GetComponent<Brick>().hitSprites[0], brick.GetComponent<SpriteRenderer>().sprite);
+    }
+
     [Theory]
     [InlineData(5.5f, 0f, 1f, 0f, -1, 0)]      // right wall: x flips
     [InlineData(-5.5f, 0f, -1f, 0f, 1, 0)]     // left wall

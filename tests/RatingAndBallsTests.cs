@@ -121,6 +121,7 @@ public class RatingAndBallsTests
     {
         World.Start("Level_1");
         var colour = NewBrick(typeof(MultipleColourBricks), -3.5f);
+        var colour2 = NewBrick(typeof(MultipleColourBricks), 4.5f);
         var test2 = NewBrick(typeof(TestBricks), -1.5f).GetComponent<TestBricks>();
         var test3 = NewBrick(typeof(TestBricks), 0.5f).GetComponent<TestBricks>();
         var parent = new GameObject("Brick Parent");   // Ball destroys the parent of the collider it finds
@@ -140,6 +141,11 @@ public class RatingAndBallsTests
             Assert.True(t != null && t.GetComponent<SpriteRenderer>().sprite == t.hitSprites[0], t.transform.position + " not cracked");
         Assert.True(parent == null);
         Assert.Equal(new Vector2(1, 1), plain.velocity);
+        foreach (var b in new[] { test2.gameObject, colour2 })   // a rocket breaks either at once, and it counts
+            UnityEngine.Object.Instantiate(World.Find<Paddle>().missile, b.transform.position, Quaternion.identity);
+        World.Run(0.1f);
+        Assert.True(test2 == null && colour2 == null);
+        Assert.Equal((0, test3 != null ? 1 : 0), (MultipleColourBricks.breakableCount, TestBricks.breakableCount));
         World.Run(2f);
         Assert.True(prueba.velocity.x > 0 && Time.timeScale == 0f);   // bounced off the wall, froze the game on leaving its box
         World.NoErrors();

@@ -138,6 +138,17 @@ public class SpecialLevelsTests
         Assert.True(ms[0] == null);
     }
 
+    // The first walk keeps its speed in units a second when the frame rate after its first frame differs.
+    [Fact]
+    public void FirstWalkKeepsItsSpeedAtAnotherFrameRate()
+    {
+        World.Start("Level_63");   // the monsters start on a 60 Hz frame
+        var ms = Monsters();
+        var start = ms.Select(m => m.transform.position).ToArray();
+        for (int i = 0; i < 32; i++) EngineHost.Step(0.05f);   // 1.6 s at 20 Hz: the one-unit move at speed 1 starts at 1 s
+        Assert.All(ms.Select((m, i) => (m.transform.position - start[i]).magnitude), d => Assert.InRange(d, 0.45f, 0.7f));
+    }
+
     static Vector3 At(string name) => World.Go(name).transform.position;
 
     [Theory]
@@ -260,14 +271,19 @@ public class SpecialLevelsTests
         World.Run(0.5f);
         Assert.Equal(new Vector3(0, 0, -10), cam.localPosition);
 
-        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(0, 2, 0));   // the 2 x 2 orange sprite's centre
+        var atlas = new Texture2D(256, 128);   // the sprite is the atlas's right half: orange rows 0-63, green above
+        Color orange = new Color(1, 0.5f, 0);
+        atlas.SetPixels(Enumerable.Range(0, 256 * 128).Select(i => i % 256 < 128 ? Color.blue : i / 256 < 64 ? orange : Color.green).ToArray());
+        World.Go("Exploding Sprite").GetComponent<SpriteRenderer>().sprite = Sprite.Create(atlas, new Rect(128, 0, 128, 128), new Vector2(0.5f, 0.5f), 64);
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(0, 2, 0));   // the 2 x 2 sprite's centre
         World.Touch(TouchPhase.Began, at.x, at.y);
         World.Touch(TouchPhase.Ended, at.x, at.y);
         var ps = World.Find<SpriteExplode>().GetComponent<ParticleSystem>();
         var parts = new ParticleSystem.Particle[ps.particleCount];
         ps.GetParticles(parts);
-        Assert.Equal(144, parts.Length);   // a particle a 10 x 10 pixel block of the 128 x 128 sprite
-        Assert.All(parts, q => Assert.True(Math.Abs(q.color.g - 0.5f) < 0.01f && q.color.r == 1f && Math.Abs(q.position.x) <= 1f && Math.Abs(q.position.y - 2f) <= 1.1f));
+        Assert.Equal(144, parts.Length);   // a particle every 10 pixels across and up the 128 x 128 sprite, row by row
+        for (int k = 0; k < parts.Length; k++)
+            Assert.True(parts[k].color.Equals(k / 12 * 10 < 64 ? orange : Color.green) && Math.Abs(parts[k].position.x) <= 1f && Math.Abs(parts[k].position.y - 2f) <= 1.1f, "particle " + k);
 
         Vector3 other = Camera.main.WorldToScreenPoint(new Vector3(1, -3, 0));   // each release plays a particle there
         World.Touch(TouchPhase.Began, other.x, other.y);
