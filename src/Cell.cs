@@ -2,8 +2,8 @@ using System.Net.Mime;
 using UnityEngine;
 
 /// <summary>
-/// One square of the editor grid. objectIndex holds what PlaceBrick returned, and erasing sets it
-/// to 0.
+/// One square of the editor grid. objectIndex holds what PlaceBrick returned, and erasing a brick
+/// sets it to 0.
 /// </summary>
 public class Cell : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class Cell : MonoBehaviour
         {
             if (!levelEditorManager.eraserSelected)
                 objectIndex = levelEditorManager.PlaceBrick(transform.position, transform);
-            else
+            else if (transform.childCount > 0)
             {
                 Destroy(transform.GetChild(0).gameObject);
                 objectIndex = 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -82,19 +83,22 @@ public class CustomLevelLoader : MonoBehaviour
         WWW webRequest = new WWW(db_url + "LoadLevel.php", form);
         yield return webRequest;
 
-        // The reply holds records separated by '/', each "brickIndex,x,y". For example "3,1.5,4"
-        // puts a yellow brick at (1.5, 4). Each record must hold all three fields.
+        // The reply holds records separated by '/', each "brickIndex,x,y" with '.' decimals. For
+        // example "3,1.5,4" puts a yellow brick at (1.5, 4). A record without all three fields (an
+        // empty reply, a trailing '/') is skipped.
         string[] dividoEcho = webRequest.text.Split('/');
+        webRequest.Dispose();
 
         // Obtenidos, para cada grupo (Brick, X, Y) en cada URL, almaceno como variables
         // y creo un objeto nuevo en esas Posiciones, con el color "Brick"
         foreach (string kek in dividoEcho)
         {
             string[] lvlPeace = kek.Split(',');
+            if (lvlPeace.Length < 3) continue;
 
             Instantiate(
                 GetBrick(lvlPeace[0]),
-                new Vector3(float.Parse(lvlPeace[1]), float.Parse(lvlPeace[2]), 0),
+                new Vector3(float.Parse(lvlPeace[1], CultureInfo.InvariantCulture), float.Parse(lvlPeace[2], CultureInfo.InvariantCulture), 0),
                 Quaternion.identity,
                 brickContainer.transform
             );

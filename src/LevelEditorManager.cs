@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using System;
+using System.Globalization;
 using System.Text;
 using Facebook.Unity;
 
@@ -52,7 +53,7 @@ public class LevelEditorManager : MonoBehaviour {
     string LevelString;
 
     //URL Server
-    string db_url = "http://levels.example/leveldb/";
+    string db_url = "https://levels.example/leveldb/";
 
     // Start is called before the first frame update
     void Start()
@@ -130,9 +131,9 @@ public class LevelEditorManager : MonoBehaviour {
 
                 sb.Append(cell.objectIndex);
                 sb.Append(",");
-                sb.Append(cell.transform.position.x);
+                sb.Append(cell.transform.position.x.ToString(CultureInfo.InvariantCulture));
                 sb.Append(",");
-                sb.Append(cell.transform.position.y);
+                sb.Append(cell.transform.position.y.ToString(CultureInfo.InvariantCulture));
                 sb.Append(",");
                 sb.Append(cell.powerUpIndex);
                 sb.Append("/");
@@ -184,6 +185,9 @@ public class LevelEditorManager : MonoBehaviour {
         float z = 0f;
 
         loadMenu.SetActive(true);
+        // The rows of an earlier opening are replaced by the list read now.
+        foreach (Transform oldRow in loadMenu.transform)
+            if (oldRow.Find("LevelName") != null) Destroy(oldRow.gameObject);
 
         var webRequest = new WWW(db_url + "LoadLevelList.php");
 
@@ -241,10 +245,11 @@ public class LevelEditorManager : MonoBehaviour {
         foreach (string bricksData in dividoEcho)
         {
             string[] thisBricksData = bricksData.Split(',');
+            if (thisBricksData.Length < 3) continue;
 
-            Collider2D brickCell = Physics2D.OverlapPoint(new Vector2(float.Parse(thisBricksData[1]), float.Parse(thisBricksData[2])));
+            Collider2D brickCell = Physics2D.OverlapPoint(new Vector2(float.Parse(thisBricksData[1], CultureInfo.InvariantCulture), float.Parse(thisBricksData[2], CultureInfo.InvariantCulture)));
 
-            Instantiate(GetBrick(thisBricksData[0]), new Vector3(float.Parse(thisBricksData[1]), float.Parse(thisBricksData[2]), 0), Quaternion.identity, brickCell.gameObject.transform);
+            Instantiate(GetBrick(thisBricksData[0]), new Vector3(float.Parse(thisBricksData[1], CultureInfo.InvariantCulture), float.Parse(thisBricksData[2], CultureInfo.InvariantCulture), 0), Quaternion.identity, brickCell.gameObject.transform);
             brickCell.gameObject.GetComponent<Cell>().objectIndex = int.Parse(thisBricksData[0]);
 
         }

@@ -12,7 +12,7 @@ public class RateAppManager : MonoBehaviour {
 	public int starsGiven = 10;
 	public Button rateNow;
 	private string UserID;
-	private string db_url = "http://ratings.example/db/";
+	private string db_url = "https://ratings.example/db/";
 
 
 	// Use this for initialization

@@ -16,7 +16,7 @@ public class ShowcaseManager : MonoBehaviour
     private string levelName;
     private AudioCentral AudioCentr;
     private string LoadName;
-    private string db_url = "http://levels.example/wbbdb/";
+    private string db_url = "https://levels.example/wbbdb/";
     private string photos_url = "http://levels.example/upload/";
     // Start is called before the first frame update
     void Start()
@@ -82,8 +82,11 @@ public class ShowcaseManager : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
 
-        Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT1, false);
+        // Each read of www.texture makes a new texture, so it is read once and destroyed after use.
+        Texture2D downloaded = www.texture;
+        Texture2D texture = new Texture2D(downloaded.width, downloaded.height, TextureFormat.DXT1, false);
         www.LoadImageIntoTexture(texture);
+        Destroy(downloaded);
         Rect rec = new Rect(0, 0, texture.width, texture.height);
         Sprite spriteToUse = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 100);
         imageToDisplay.sprite = spriteToUse;
@@ -153,7 +156,8 @@ public class ShowcaseManager : MonoBehaviour
     IEnumerator LikeL()
     {
         WWWForm form = new WWWForm();
-       
+        // A like counts for the signed-in player; without one there is nobody to count it for.
+        if (AccessToken.CurrentAccessToken == null) yield break;
         string UserID = AccessToken.CurrentAccessToken.UserId;
         form.AddField("UserID", UserID);
         form.AddField("LevelName", levelName);

@@ -34,6 +34,7 @@ public class SocialManager : MonoBehaviour {
             selectText = 0;
         }
         Application.OpenURL(TWITTER_ADDRESS + "?text=" + WWW.EscapeURL(textToDisplay) + "&lang=" + WWW.EscapeURL(TWEET_LANGUAGE));
+        Start();   // picks the text of the next share from the flipped selectText
         GameControl.control.Rockets++;
     }
 

@@ -6,7 +6,7 @@ public class UploadImage : MonoBehaviour
 {
     public Image foto;
     public Camera screenCamera;
-    private string screenShotURL = "http://levels.example/UploadImage.php";
+    private string screenShotURL = "https://levels.example/UploadImage.php";
     void Start()
     {
         // The capture camera stays off except while the thumbnail is being taken.
@@ -33,6 +33,8 @@ public class UploadImage : MonoBehaviour
 		// The thumbnail is always 128x128, so a capture that is not square gets stretched.
 		Texture2D newScreenshot = ScaleTexture(snap, 128, 128);
 		var bytes = newScreenshot.EncodeToPNG();
+		Destroy(snap);
+		Destroy(newScreenshot);
         
 		WWWForm form = new WWWForm ();
 		form.AddField ("username", PlayerPrefs.GetString("username"));
@@ -41,7 +43,7 @@ public class UploadImage : MonoBehaviour
         WWW connection = new WWW (screenShotURL, form);
         yield return connection;
         if (connection.error != null)
-			{}
+			{ Debug.Log("The thumbnail of " + levelname + " was not uploaded: " + connection.error); }
 		
 		// The camera is switched off after the request whether it failed or not.
 		screenCamera.gameObject.SetActive(false);

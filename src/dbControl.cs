@@ -28,7 +28,7 @@ public class dbControl : MonoBehaviour
 	public bool loadingMenuIsActive;
 	public GameObject loadingMenu;
 
-	private string db_url = "http://scores-host.example/gamedb/";
+	private string db_url = "https://scores-host.example/gamedb/";
 
 	public string[] userids = new string[500];
 	public Image[] userpics = new Image[500];
@@ -93,22 +93,29 @@ public class dbControl : MonoBehaviour
 		yield return webRequest;
 
 		string[] dividoEcho = webRequest.text.Split('.');
+		// A failed request or a reply without its three parts merges nothing; the levels won are checked all the same.
+		if (webRequest.error != null || dividoEcho.Length < 3 || dividoEcho[0].Length < 2)
+		{
+			StartCoroutine("LevelsW");
+			yield break;
+		}
 		string temporal = dividoEcho[0];
-		TotalScore = System.Int32.Parse(temporal.Substring(1));
+		System.Int32.TryParse(temporal.Substring(1), out TotalScore);
 		string[] tempLevelsExp = dividoEcho[1].Split(',');
+		int value;
 		for (int i = 0; i < tempLevelsExp.Length; i++)
 		{
-			if (tempLevelsExp[i] != null && tempLevelsExp[i] != string.Empty && System.Int32.Parse(tempLevelsExp[i]) > GameControl.control.levelsExp[i])
+			if (System.Int32.TryParse(tempLevelsExp[i], out value) && value > GameControl.control.levelsExp[i])
 			{
-				GameControl.control.levelsExp[i] = System.Int32.Parse(tempLevelsExp[i]);
+				GameControl.control.levelsExp[i] = value;
 			}
 		}
 		string[] tempLevelsStars = dividoEcho[2].Split(',');
 		for (int i = 0; i < tempLevelsStars.Length; i++)
 		{
-			if (tempLevelsStars[i] != null && tempLevelsStars[i] != string.Empty && System.Int32.Parse(tempLevelsStars[i]) > GameControl.control.levelsStarsSaved[i])
+			if (System.Int32.TryParse(tempLevelsStars[i], out value) && value > GameControl.control.levelsStarsSaved[i])
 			{
-				GameControl.control.levelsStarsSaved[i] = System.Int32.Parse(tempLevelsStars[i]);
+				GameControl.control.levelsStarsSaved[i] = value;
 			}
 		}
 
@@ -125,8 +132,9 @@ public class dbControl : MonoBehaviour
 		yield return webRequest;
 
 		string temporal = webRequest.text;
-		int DBLevelsWon = System.Int32.Parse(temporal.Substring(1));
-		if (DBLevelsWon > GameControl.control.wonLevelsSaved)
+		int DBLevelsWon;
+		// A failed request or a reply without its number changes nothing; the loading menu is hidden all the same.
+		if (webRequest.error == null && temporal.Length > 1 && System.Int32.TryParse(temporal.Substring(1), out DBLevelsWon) && DBLevelsWon > GameControl.control.wonLevelsSaved)
 		{
 			GameControl.control.wonLevelsSaved = DBLevelsWon;
 			GameControl.control.Save();

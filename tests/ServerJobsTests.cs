@@ -1,4 +1,5 @@
 // Jobs on the game's servers (J14 level editor, J16 showcase, J17 sign-in and leaderboards, J21 score log) and their rules.
+using System.Globalization;
 using System.Linq;
 using Facebook.Unity;
 using GoogleMobileAds;
@@ -35,7 +36,7 @@ public class ServerJobsTests
     // A level another player shared: n blue bricks in rows of ten from the top left, and a thumbnail.
     static void ShareLevel(string name, string author, string id, int n)
     {
-        string bricks = string.Concat(Enumerable.Range(0, n).Select(i => "7," + (-4.5f + i % 10) + "," + (9 - 0.5f * (i / 10)) + ",0/"));
+        string bricks = string.Concat(Enumerable.Range(0, n).Select(i => System.FormattableString.Invariant($"7,{-4.5f + i % 10},{9 - 0.5f * (i / 10)},0/")));
         Post(Levels + "SaveLevel.php", new WWWForm(), "LevelName", name, "AuthorName", author, "UserID", id, "LevelString", bricks);
         var png = new WWWForm();
         png.AddBinaryData("form_file", new Texture2D(128, 128).EncodeToPNG(), name + ".png", "image/png");
@@ -62,17 +63,22 @@ public class ServerJobsTests
     public void J14_LevelEditor()
     {
         World.Start("LevelEditor");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a phone that writes decimals with a comma
         Assert.True(MobileAdsHost.BannerVisible);
         FB.User = ("42", "Ann Lee");
         FacebookManager.Instance.FBLogin();
         World.Tap("Blue");
-        Paint(11);
+        Paint(10);
         World.Tap("Eraser");
-        Paint(1, 10);
-        Assert.Equal(10, Painted().Count(c => c.objectIndex == 7 && c.transform.childCount == 1));
+        Paint(1, 9);
+        Paint(1, 9);   // now an empty cell: nothing to erase
+        Assert.Equal(9, Painted().Count(c => c.objectIndex == 7 && c.transform.childCount == 1));
+        World.Tap("Blue");
+        Paint(1, 9);
         SaveAs("Blue Row");
         Level level = GameServers.FindLevel("Blue Row");
         Assert.True(level != null && level.Author == "Ann" && level.AuthorId == "42" && level.Bricks.Count == 10);
+        Assert.Equal("-4.5,9", level.Bricks[0].X + "," + level.Bricks[0].Y);   // '.' decimals on the server
         var thumb = new Texture2D(1, 1);
         Assert.True(thumb.LoadImage(level.Thumbnail) && thumb.width == 128 && thumb.height == 128);
         Assert.False(Find<LevelEditorManager>().saveMenu.activeSelf);
@@ -99,6 +105,7 @@ public class ServerJobsTests
     public void J16_Showcase()
     {
         World.Start("Start Menu");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a phone that writes decimals with a comma
         ShareLevel("Red Wall", "Cy", "202", 12);
         ShareLevel("Old Wall", "Bob", "201", 10);
         World.Tap("Login Button");
@@ -128,6 +135,10 @@ public class ServerJobsTests
         Transform bricks = GameObject.Find("Bricks").transform;
         Assert.True(SceneManager.GetActiveScene().name == "CustomLevel" && bricks.childCount == 12 && Find<LevelManager>().isLevelLoaded);
         Assert.Equal(new Vector3(-4.5f, 9f, 0), bricks.GetChild(0).position);
+        PersistentCustomLevelVar.PersistentCLV.levelName = "Gone";   // no such level on the server: an empty reply
+        SceneManager.LoadScene("CustomLevel");
+        World.Run(0.1f);
+        Assert.True(GameObject.Find("Bricks").transform.childCount == 0 && !Find<LevelManager>().isLevelLoaded);
         World.NoErrors();
     }
 
@@ -200,7 +211,7 @@ public class ServerJobsTests
         Paint(10);
         World.Tap("Save Button");
         Find<LevelEditorManager>().inputField.text = "Wall";
-        // SaveL reads the sign-in token first and throws without one (src/LevelEditorManager.cs:103): no message.
+        // SaveL reads the sign-in token first and throws without one (src/LevelEditorManager.cs:104): no message.
         Record.Exception(() => World.Tap("Save Level Button"));
         World.Run(0.2f);
         Assert.Empty(GameServers.Levels);
@@ -217,6 +228,17 @@ public class ServerJobsTests
         World.Run(0.2f);
         Assert.False(loading.activeSelf);
         Assert.Equal("Player", GameServers.Players[FB.User.Id].Name);
+        World.NoErrors();
+    }
+
+    [Fact]
+    public void StartMenuLogin_ScoresServerDown_StillHidesTheLoadingMenu()
+    {
+        World.Start("Start Menu");
+        EngineHost.Serve(GameServers.ScoresHost, r => null);   // every request fails
+        World.Tap("Login Button");
+        World.Run(0.2f);
+        Assert.False(Find<dbControl>().loadingMenu.activeSelf);
         World.NoErrors();
     }
 

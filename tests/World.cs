@@ -2,6 +2,7 @@
 // player's touches and taps.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Facebook.Unity;
 using GoogleMobileAds;
@@ -16,9 +17,11 @@ static class World
 {
     public const float Frame = 1f / 60f;
 
-    // A new run of the game: engine, sign-in, ads and servers reset; saved data in a new folder unless keepData.
+    // A new run of the game: engine, sign-in, ads and servers reset; saved data in a new folder unless keepData; the
+    // invariant culture unless the test sets a player's own after this.
     public static void Start(string scene, bool keepData = false)
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         if (!keepData)
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
