@@ -247,9 +247,10 @@ public class LevelEditorManager : MonoBehaviour {
             string[] thisBricksData = bricksData.Split(',');
             if (thisBricksData.Length < 3) continue;
 
-            Collider2D brickCell = Physics2D.OverlapPoint(new Vector2(float.Parse(thisBricksData[1], CultureInfo.InvariantCulture), float.Parse(thisBricksData[2], CultureInfo.InvariantCulture)));
+            Vector3 brickPosition = new Vector3(float.Parse(thisBricksData[1], CultureInfo.InvariantCulture), float.Parse(thisBricksData[2], CultureInfo.InvariantCulture), 0);
+            Collider2D brickCell = Physics2D.OverlapPoint(brickPosition);
 
-            Instantiate(GetBrick(thisBricksData[0]), new Vector3(float.Parse(thisBricksData[1], CultureInfo.InvariantCulture), float.Parse(thisBricksData[2], CultureInfo.InvariantCulture), 0), Quaternion.identity, brickCell.gameObject.transform);
+            Instantiate(GetBrick(thisBricksData[0]), brickPosition, Quaternion.identity, brickCell.gameObject.transform);
             brickCell.gameObject.GetComponent<Cell>().objectIndex = int.Parse(thisBricksData[0]);
 
         }
