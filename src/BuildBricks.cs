@@ -205,7 +205,7 @@ public class BuildBricks : MonoBehaviour {
 		if(createBrick){
 			// No bricks at or above y 8, so none land on the 8.5 row where FirstMove parks.
 			if(transform.position.y < 8){
-				var a = (GameObject) Instantiate (brick, transform.position, Quaternion.identity);
+				var a = Instantiate (brick, transform.position, Quaternion.identity);
 				Brick aBrick = a.GetComponent<Brick>();
 				aBrick.noExp = true;
 				aBrick.startingSprite = RandomizeColor();
@@ -239,7 +239,7 @@ public class BuildBricks : MonoBehaviour {
 	{
 		if(createBrick){
 			if(transform.position.y < 8){
-				var a = (GameObject) Instantiate (brick, transform.position, Quaternion.identity);
+				var a = Instantiate (brick, transform.position, Quaternion.identity);
 				Brick aBrick = a.GetComponent<Brick>();
 				aBrick.noExp = true;
 				aBrick.startingSprite = RandomizeColor();
@@ -284,7 +284,6 @@ public class BuildBricks : MonoBehaviour {
 	int RandomizeColor()
 	{
 		// Integer max is exclusive, giving 0 to 8.
-		int i = Random.Range(0, 9);
-		return i;
+		return Random.Range(0, 9);
 	}
 }

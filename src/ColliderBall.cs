@@ -131,8 +131,8 @@ public class ColliderBall : MonoBehaviour
 		print(collider.name);
 
 		colliderPosition = collider.transform.position;
-		colliderXBounds = ((collider.GetComponent<BoxCollider2D>())).bounds.size.x / 2f;
-		colliderYBounds = ((collider.GetComponent<BoxCollider2D>())).bounds.size.y / 2f;
+		colliderXBounds = collider.GetComponent<BoxCollider2D>().bounds.size.x / 2f;
+		colliderYBounds = collider.GetComponent<BoxCollider2D>().bounds.size.y / 2f;
 
 		ballPosition = transform.position;
 

@@ -8,13 +8,13 @@ public class Level49BricksScript : MonoBehaviour {
     private int startingsprite;
 
 	void Awake () {
-        Brick[] bricks = FindObjectsOfType<Brick>() as Brick[];
+        Brick[] bricks = FindObjectsOfType<Brick>();
         for (int i = 0; i < bricks.Length; i++)
         {
             // maxHits is 1 or 2; startingSprite is 0 to 8 and is lowered until the sum is at most
             // 9, keeping the sprite index in range.
             maxhits = RandomizeNumber(1, 3);
-            startingsprite = RandomizeNumber(0, 8 + 1);
+            startingsprite = RandomizeNumber(0, 9);
             while (maxhits + startingsprite > 9)
             {
                 startingsprite = startingsprite - 1;
@@ -25,7 +25,6 @@ public class Level49BricksScript : MonoBehaviour {
     }
     private int RandomizeNumber(int min, int max)
     {
-        int num = Random.Range(min, max);
-        return (num);
+        return Random.Range(min, max);
     }
 }

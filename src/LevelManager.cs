@@ -449,7 +449,7 @@ public class LevelManager : MonoBehaviour {
         
         if (k <= 1)
         {
-            GameObject bpaddleUP = Object.Instantiate(bPaddle, pUPPos, Quaternion.identity) as GameObject;
+            GameObject bpaddleUP = Object.Instantiate(bPaddle, pUPPos, Quaternion.identity);
             bpaddleUP.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             // Dropped power-ups carry the "NoExp" tag, which DestroyBallsAndPUps clears at the end
             // of the level.
@@ -457,31 +457,31 @@ public class LevelManager : MonoBehaviour {
         }
         else if (k <= 2)
         {
-            GameObject magnetField = Object.Instantiate(mField, pUPPos, Quaternion.identity) as GameObject;
+            GameObject magnetField = Object.Instantiate(mField, pUPPos, Quaternion.identity);
             magnetField.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             magnetField.tag = "NoExp";
         }
         else if (k <= 3)
         {
-            GameObject magnetBall = Object.Instantiate(mBall, pUPPos, Quaternion.identity) as GameObject;
+            GameObject magnetBall = Object.Instantiate(mBall, pUPPos, Quaternion.identity);
             magnetBall.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             magnetBall.tag = "NoExp";
         }
         else if (k <= 4)
         {
-            GameObject pPGun = Object.Instantiate(gun, pUPPos, Quaternion.identity) as GameObject;
+            GameObject pPGun = Object.Instantiate(gun, pUPPos, Quaternion.identity);
             pPGun.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             pPGun.tag = "NoExp";
         }
         else if (k <= 5)
         {
-            GameObject loseL = Object.Instantiate(loseLife, pUPPos, Quaternion.identity) as GameObject;
+            GameObject loseL = Object.Instantiate(loseLife, pUPPos, Quaternion.identity);
             loseL.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             loseL.tag = "NoExp";
         }
         else if(k <= 6)
         {
-            GameObject roc = Object.Instantiate(rocket, pUPPos, Quaternion.identity) as GameObject;
+            GameObject roc = Object.Instantiate(rocket, pUPPos, Quaternion.identity);
             roc.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             roc.tag = "NoExp";
         }

@@ -9,13 +9,13 @@ public class Lvl58manager : MonoBehaviour {
 
     void Awake()
     {
-        Brick[] bricks = FindObjectsOfType<Brick>() as Brick[];
+        Brick[] bricks = FindObjectsOfType<Brick>();
         for (int i = 0; i < bricks.Length; i++)
         {
             // Range(1, 2) always gives 1, so bricks here break in one hit and only the sprite
             // varies.
             maxhits = RandomizeNumber(1, 2);
-            startingsprite = RandomizeNumber(0, 8 + 1);
+            startingsprite = RandomizeNumber(0, 9);
             while (maxhits + startingsprite > 9)
             {
                 startingsprite = startingsprite - 1;
@@ -26,7 +26,6 @@ public class Lvl58manager : MonoBehaviour {
     }
     private int RandomizeNumber(int min, int max)
     {
-        int num = Random.Range(min, max);
-        return (num);
+        return Random.Range(min, max);
     }
 }

@@ -155,14 +155,14 @@ public class MonsterInstantiator : MonoBehaviour
     {    
         // Prefab slots are fixed: 0 moves, 1 drops and 2 builds, so the array needs at least three
         // entries.
-        GameObject instantiatingMonster = Instantiate(monster[0], MonsterPosition(), Quaternion.identity) as GameObject;
+        GameObject instantiatingMonster = Instantiate(monster[0], MonsterPosition(), Quaternion.identity);
         MonsterMovement3 monsterMovement3 = instantiatingMonster.GetComponent<MonsterMovement3>();
         monsterMovement3.speed = monsterSpeed;
     }
     
     void InstantiateDropMonster()
     {
-        GameObject instantiatingMonster = Instantiate(monster[1], MonsterPosition(), Quaternion.identity) as GameObject;
+        GameObject instantiatingMonster = Instantiate(monster[1], MonsterPosition(), Quaternion.identity);
         MonsterMovement3 monsterMovement3 = instantiatingMonster.GetComponent<MonsterMovement3>();
         monsterMovement3.speed = monsterSpeed;
         // Settings are copied onto each new monster, so later changes affect only later spawns.
@@ -174,7 +174,7 @@ public class MonsterInstantiator : MonoBehaviour
     
     void InstantiateBuildMonster()
     {
-        GameObject instantiatingMonster = Instantiate(monster[2], MonsterPosition(), Quaternion.identity) as GameObject;
+        GameObject instantiatingMonster = Instantiate(monster[2], MonsterPosition(), Quaternion.identity);
         var buildBricks = instantiatingMonster.GetComponent<BuildBricks>();
         buildBricks.speed = monsterSpeed;
         buildBricks.secsUntilFirstBrick = secUntilFirstBrick;

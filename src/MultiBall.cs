@@ -47,11 +47,11 @@ public class MultiBall : MonoBehaviour {
 		float y2 = (float) (y * 0.866 + x * 0.5);
 		Vector2 vel1 = new Vector2 (x1, y1);
 		Vector2 vel2 = new Vector2 (x2, y2);
-		ColliderBall newBall1 = (ColliderBall)Instantiate (multiBall, ball.transform.position, Quaternion.identity);
+		ColliderBall newBall1 = Instantiate (multiBall, ball.transform.position, Quaternion.identity);
 		newBall1.transform.GetComponent<Rigidbody2D> ().velocity = vel1;
 		// New balls copy the source ball's rainbow state so all balls look alike after the split.
 		newBall1.RainbowMode = ball.RainbowMode;
-		ColliderBall newBall2 = (ColliderBall)Instantiate (multiBall, ball.transform.position, Quaternion.identity);
+		ColliderBall newBall2 = Instantiate (multiBall, ball.transform.position, Quaternion.identity);
 		newBall2.transform.GetComponent<Rigidbody2D> ().velocity = vel2;
 		newBall2.RainbowMode = ball.RainbowMode;
 	}

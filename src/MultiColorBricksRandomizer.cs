@@ -10,13 +10,13 @@ public class MultiColorBricksRandomizer : MonoBehaviour
 
     void Awake()
     {
-        Brick[] bricks = FindObjectsOfType<Brick>() as Brick[];
+        Brick[] bricks = FindObjectsOfType<Brick>();
         for (int i = 0; i < bricks.Length; i++)
         {
             // The upper bound is exclusive, so with the default of 9, maxHits runs from 1 to 8;
             // the sprite is then lowered until the sum is at most 9.
             maxhits = RandomizeNumber(1, randomMaxHits);
-            startingsprite = RandomizeNumber(0, 8 + 1);
+            startingsprite = RandomizeNumber(0, 9);
             while (maxhits + startingsprite > 9)
             {
                 startingsprite = startingsprite - 1;
@@ -27,7 +27,6 @@ public class MultiColorBricksRandomizer : MonoBehaviour
     }
     private int RandomizeNumber(int min, int max)
     {
-        int num = Random.Range(min, max);
-        return (num);
+        return Random.Range(min, max);
     }
 }

@@ -375,9 +375,9 @@ public class Paddle : MonoBehaviour
 			Vector3 paddlePos = transform.position;
 			Vector3 offset1 = new Vector3(-paddleLength / 2 + 0.7f, 1, 0);
 			Vector3 offset2 = new Vector3(paddleLength / 2 - 0.7f, 1, 0);
-			GameObject bullet1 = (GameObject)Instantiate(bullet, paddlePos + offset1, Quaternion.identity);
+			GameObject bullet1 = Instantiate(bullet, paddlePos + offset1, Quaternion.identity);
 			bullet1.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 20);
-			GameObject bullet2 = (GameObject)Instantiate(bullet, paddlePos + offset2, Quaternion.identity);
+			GameObject bullet2 = Instantiate(bullet, paddlePos + offset2, Quaternion.identity);
 			bullet2.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 20);
 		}
 	}
@@ -390,8 +390,8 @@ public class Paddle : MonoBehaviour
 	{
 		GameObject magneticField = GameObject.FindGameObjectWithTag("MagneticField");
 		Destroy(magneticField);
-		GameObject magField2 = (GameObject)Instantiate(magField, new Vector3(0, mFieldPos, 1), Quaternion.identity);
-		Destroy(magField2, 10);
+		GameObject magField2 = Instantiate(magField, new Vector3(0, mFieldPos, 1), Quaternion.identity);
+		Destroy(magField2, magFieldTime);
 	}
 
 	void LoseLife()
@@ -506,7 +506,7 @@ public class Paddle : MonoBehaviour
 	public void FireMissile(){
 		AudioCentr.PlaySound ("RocketShot");
 		Vector3 paddlePos = transform.position + new Vector3 (0, 0.7f, 0);
-		GameObject missileObject = (GameObject)Instantiate(missile, paddlePos, Quaternion.identity);
+		GameObject missileObject = Instantiate(missile, paddlePos, Quaternion.identity);
 		missileObject.transform.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, 0));
 	}
 
