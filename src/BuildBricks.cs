@@ -205,8 +205,8 @@ public class BuildBricks : MonoBehaviour {
 		if(createBrick){
 			// No bricks at or above y 8, so none land on the 8.5 row where FirstMove parks.
 			if(transform.position.y < 8){
-				var a = Instantiate (brick, transform.position, Quaternion.identity);
-				Brick aBrick = a.GetComponent<Brick>();
+				var newBrick = Instantiate (brick, transform.position, Quaternion.identity);
+				Brick aBrick = newBrick.GetComponent<Brick>();
 				aBrick.noExp = true;
 				aBrick.startingSprite = RandomizeColor();
 				aBrick.maxHits = 1;
@@ -239,8 +239,8 @@ public class BuildBricks : MonoBehaviour {
 	{
 		if(createBrick){
 			if(transform.position.y < 8){
-				var a = Instantiate (brick, transform.position, Quaternion.identity);
-				Brick aBrick = a.GetComponent<Brick>();
+				var newBrick = Instantiate (brick, transform.position, Quaternion.identity);
+				Brick aBrick = newBrick.GetComponent<Brick>();
 				aBrick.noExp = true;
 				aBrick.startingSprite = RandomizeColor();
 				aBrick.maxHits = 1;

@@ -38,11 +38,11 @@ public class ColliderBall : MonoBehaviour
 	void Awake()
 	{
 		Camera[] allCameras = FindObjectsOfType<Camera>();
-		foreach (Camera go in allCameras)
+		foreach (Camera cam in allCameras)
 		{
-            if (go.name == "Main Camera")
+            if (cam.name == "Main Camera")
             {
-				mainCamera = go;
+				mainCamera = cam;
             }
 		}
 		GetComponent<ParticleSystem>().Stop();

@@ -91,9 +91,9 @@ public class CustomLevelLoader : MonoBehaviour
 
         // Obtenidos, para cada grupo (Brick, X, Y) en cada URL, almaceno como variables
         // y creo un objeto nuevo en esas Posiciones, con el color "Brick"
-        foreach (string kek in dividoEcho)
+        foreach (string bricksData in dividoEcho)
         {
-            string[] lvlPeace = kek.Split(',');
+            string[] lvlPeace = bricksData.Split(',');
             if (lvlPeace.Length < 3) continue;
 
             Instantiate(

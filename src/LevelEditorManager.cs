@@ -202,8 +202,8 @@ public class LevelEditorManager : MonoBehaviour {
                 string[] thisLevelsData = levelData.Split(',');
                 Button levelButton = Instantiate(levelLoader, new Vector3(x, y, z), Quaternion.identity, loadMenu.transform);
                 levelButton.transform.localScale = new Vector3(1, 1, 1);
-                var tempBtTransformCasted = levelButton.transform.Find("LevelName");
-                Text buttonText = tempBtTransformCasted.GetComponent<Text>();
+                var levelNameTransform = levelButton.transform.Find("LevelName");
+                Text buttonText = levelNameTransform.GetComponent<Text>();
                 buttonText.text = thisLevelsData[0];
 
                 x = x + 3f;

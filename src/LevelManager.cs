@@ -70,7 +70,7 @@ public class LevelManager : MonoBehaviour {
     private int extraLevelExpCounter;
     private int levelExpCounter;
 
-    private int aux;
+    private int displayedLevelExp;
 
     private bool highScore;
     private dbControl dbControl;
@@ -576,7 +576,7 @@ public class LevelManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(1f);
         float duration = 3.5f;
-        aux = levelExp;
+        displayedLevelExp = levelExp;
         for (int i = 0; i < loseCollider.lives; i++)
         {
             yield return new WaitForSeconds(0.25f);
@@ -585,8 +585,8 @@ public class LevelManager : MonoBehaviour {
             loseCollider.lifes[1 - i].enabled = false;
             AudioCentr.PlaySound("PowerUpPick");
             // Counts the 300-per-life bonus up on screen to match extraLevelExp.
-            aux += 300;
-            levelScoreText.text = aux.ToString();
+            displayedLevelExp += 300;
+            levelScoreText.text = displayedLevelExp.ToString();
             yield return new WaitForSeconds(0.75f);
             yield return null;
         }

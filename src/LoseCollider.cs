@@ -109,9 +109,9 @@ public class LoseCollider : MonoBehaviour
             Destroy(pup);
         }
         GameObject[] pupsWithoutEffect = GameObject.FindGameObjectsWithTag("NoExp");
-        foreach (GameObject pupsWithoutEffect0 in pupsWithoutEffect)
+        foreach (GameObject pupWithoutEffect in pupsWithoutEffect)
         {
-            Destroy(pupsWithoutEffect0);
+            Destroy(pupWithoutEffect);
         }
     }
     public void DestroyMonsters()

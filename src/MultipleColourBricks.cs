@@ -112,7 +112,7 @@ public class MultipleColourBricks : MonoBehaviour
     /// Counts a hit; on reaching maxHits the brick is destroyed, otherwise it puffs and shows the
     /// next sprite.
     /// </summary>
-    private void HandleHits(Collider2D co1)
+    private void HandleHits(Collider2D collision)
     {
         timesHit++;
         // With maxHits of 3, the first two hits only change the sprite and the third destroys the
@@ -120,7 +120,7 @@ public class MultipleColourBricks : MonoBehaviour
         if (timesHit >= maxHits)
         {
             breakableCount--;
-            if (co1.transform.gameObject.name == "Missile(Clone)")
+            if (collision.transform.gameObject.name == "Missile(Clone)")
             {
                 PuffSmokeRocket();
             }
@@ -168,13 +168,13 @@ public class MultipleColourBricks : MonoBehaviour
     /// One-hit destruction for fireballs and missiles; a breakable brick lowers breakableCount, as
     /// in HandleHits.
     /// </summary>
-    private void HandleMultiHits(Collider2D co2)
+    private void HandleMultiHits(Collider2D collision)
     {
         if (isBreakable)
         {
             breakableCount--;
         }
-        if (co2.transform.gameObject.name == "Missile(Clone)")
+        if (collision.transform.gameObject.name == "Missile(Clone)")
         {
             PuffSmokeRocket();
         }
@@ -237,50 +237,50 @@ public class MultipleColourBricks : MonoBehaviour
     {
         if(randomBigPaddle)
         {
-            GameObject spawnedBrick = Instantiate(bPaddle, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(bPaddle, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
             
         }
 
         if(randomFireBall)
         {
-            GameObject spawnedBrick3 =  Instantiate(fireball, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp =  Instantiate(fireball, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick3.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
         if(randomGun)
         {
-            GameObject spawnedBrick1 = Instantiate(gun, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(gun, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick1.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
         if(randomLose)
         {
-            GameObject spawnedBrick7 = Instantiate(loseLife, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(loseLife, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick7.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
         if (randomMagneticField)
         {
-            GameObject spawnedBrick2 = Instantiate(mField, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(mField, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick2.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
         if (randomMultiBall)
         {
-            GameObject spawnedBrick4 = Instantiate(mBall, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(mBall, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick4.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
@@ -291,17 +291,17 @@ public class MultipleColourBricks : MonoBehaviour
 
         if (randomRocket)
         {
-            GameObject spawnedBrick8 = Instantiate(rocket, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(rocket, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick8.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
         if (randomSpeed)
         {
-            GameObject spawnedBrick9 = Instantiate(speed, gameObject.transform.position, Quaternion.identity);
+            GameObject powerUp = Instantiate(speed, gameObject.transform.position, Quaternion.identity);
             AudioCentr.PlaySound("PowerUpDrop");
-            spawnedBrick9.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+            powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
             return;
         }
 
@@ -318,38 +318,38 @@ public class MultipleColourBricks : MonoBehaviour
             if (randomPower <= 1)
             {
 
-                GameObject spawnedBrick = Instantiate(bPaddle, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(bPaddle, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
             if (randomPower <= 2)
             {
-                GameObject spawnedBrick2 = Instantiate(mField, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick2.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(mField, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
             if (randomPower <= 3)
             {
-                GameObject spawnedBrick4 = Instantiate(mBall, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick4.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(mBall, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
             if (randomPower <= 4)
             {
-                GameObject spawnedBrick1 = Instantiate(gun, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick1.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(gun, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
             if (randomPower <= 5)
             {
-                GameObject spawnedBrick7 = Instantiate(loseLife, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick7.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(loseLife, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
             if (randomPower <= 6)
             {
-                GameObject spawnedBrick8 = Instantiate(rocket, gameObject.transform.position, Quaternion.identity);
-                spawnedBrick8.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
+                GameObject powerUp = Instantiate(rocket, gameObject.transform.position, Quaternion.identity);
+                powerUp.GetComponent<Rigidbody2D>().velocity = PUpVelocity;
                 return;
             }
 

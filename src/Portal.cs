@@ -47,21 +47,21 @@ public class Portal : MonoBehaviour
         }
     }
 
-    void InstantiateBall(GameObject ball1, Vector2 ballVelocity1)
+    void InstantiateBall(GameObject teleportedBall, Vector2 entryVelocity)
     {
         GameObject PuffInstance = Instantiate(puff, otherPortal.transform.position, Quaternion.identity);
         ParticleSystem psys = PuffInstance.GetComponent<ParticleSystem>();
         psys.startColor = particleColor;
-        ball1.GetComponent<SpriteRenderer>().enabled = true;
-        ball1.transform.position = otherPortal.transform.position;
+        teleportedBall.GetComponent<SpriteRenderer>().enabled = true;
+        teleportedBall.transform.position = otherPortal.transform.position;
 
         // Adds up to 0.5 to x in the current direction, then normalises and scales, so the speed
         // always equals globalBallVelocity. Mathf.Sign treats 0 as positive, so a vertical ball is
         // nudged right.
-        float randomAngle = Random.Range(0f, 0.5f) * Mathf.Sign(ballVelocity1.x);
+        float randomAngle = Random.Range(0f, 0.5f) * Mathf.Sign(entryVelocity.x);
         float randomUpAngle = 0f;
-        Vector2 newVelocity = new Vector2(ballVelocity1.x + randomAngle, ballVelocity1.y + randomUpAngle).normalized * paddle.globalBallVelocity;
-        ball1.GetComponent<Rigidbody2D>().velocity = newVelocity;
+        Vector2 newVelocity = new Vector2(entryVelocity.x + randomAngle, entryVelocity.y + randomUpAngle).normalized * paddle.globalBallVelocity;
+        teleportedBall.GetComponent<Rigidbody2D>().velocity = newVelocity;
     }
 
     /// <summary>

@@ -93,7 +93,7 @@ public class RaycastBall : MonoBehaviour {
 			float randY = Random.Range (0f, 0.5f);
 
 			objectCollisioned = hit.collider.gameObject;
-			string obstacleh = objectCollisioned.name;
+			string objectName = objectCollisioned.name;
 			Vector2 normal = hit.normal;
 			Vector2 point = hit.point;
 

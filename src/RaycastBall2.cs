@@ -143,7 +143,7 @@ public class RaycastBall2 : MonoBehaviour
 
 
         objectCollisioned = hitsInfo.collider.gameObject;
-        string key = objectCollisioned.name;
+        string objectName = objectCollisioned.name;
 
         Vector2 hitNormal = hitsInfo.normal;
         Vector2 hitPoint =  hitsInfo.point;
@@ -279,7 +279,7 @@ public class RaycastBall2 : MonoBehaviour
 
 
         objectCollisioned = hitsInfo.collider.gameObject;
-        string key = objectCollisioned.name;
+        string objectName = objectCollisioned.name;
 
         Vector2 hitNormal = hitsInfo.normal;
         Vector2 hitPoint =  hitsInfo.point;

@@ -108,7 +108,7 @@ public class RaycastBall3 : MonoBehaviour
             // On a hit this class changes velocity only. It never repositions the ball, unlike
             // CheckPreCollision in RaycastBall2.
             objectCollisioned = futureHit.collider.gameObject;
-            string key = objectCollisioned.name;
+            string objectName = objectCollisioned.name;
 
             Vector2 hitNormal = futureHit.normal;
             Vector2 hitPoint =  futureHit.point;

@@ -86,7 +86,7 @@ public class RaycastPrueba : MonoBehaviour
 
 
             objectCollisioned = hit.collider.gameObject;
-            string objectTag = objectCollisioned.name;
+            string objectName = objectCollisioned.name;
             Vector2 reflexNormal = hit.normal;
             Vector2 positionHit = hit.point;
 

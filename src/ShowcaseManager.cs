@@ -37,8 +37,8 @@ public class ShowcaseManager : MonoBehaviour
     {
         WWW webRequest = new WWW(db_url + "LoadLevelList.php");
         yield return webRequest;
-        string truez = webRequest.text;
-        string[] divido = truez.Split('/');
+        string levelListText = webRequest.text;
+        string[] divido = levelListText.Split('/');
         int j = 0;
 
         foreach (string ech in divido)

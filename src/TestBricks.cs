@@ -77,14 +77,14 @@ public class TestBricks : MonoBehaviour
         }
     }
 
-    void HandleHits(Collider2D co1)
+    void HandleHits(Collider2D collision)
     {
         int maxHit = hitSprites.Length + 1;
         timesHit++;
         if (timesHit >= maxHit)
         {
             breakableCount--;
-            if (co1.transform.gameObject.name == "Missile(Clone)")
+            if (collision.transform.gameObject.name == "Missile(Clone)")
             {
                 PuffSmokeRocket();
             }
@@ -104,8 +104,8 @@ public class TestBricks : MonoBehaviour
                 }
             }
             Destroy(gameObject);
-            int couuunt = GameObject.FindGameObjectsWithTag("PUP").Length;
-            if (couuunt <= 6) PowerUP();
+            int count = GameObject.FindGameObjectsWithTag("PUP").Length;
+            if (count <= 6) PowerUP();
                                          
         }
         else
@@ -114,13 +114,13 @@ public class TestBricks : MonoBehaviour
         }
     }
 
-    void HandleMultiHits(Collider2D co2)
+    void HandleMultiHits(Collider2D collision)
     {
         if (isBreakable)
         {
             breakableCount--;
         }
-        if (co2.transform.gameObject.name == "Missile(Clone)")
+        if (collision.transform.gameObject.name == "Missile(Clone)")
         {
             PuffSmokeRocket();
         }
@@ -128,8 +128,8 @@ public class TestBricks : MonoBehaviour
         {
             PuffSmoke();
         }
-        int couuunt = GameObject.FindGameObjectsWithTag("PUP").Length;
-        if (couuunt <= 6) PowerUP();
+        int count = GameObject.FindGameObjectsWithTag("PUP").Length;
+        if (count <= 6) PowerUP();
 
         if (!noExp)
         {

@@ -169,21 +169,21 @@ public class dbControl : MonoBehaviour
 		{
 			if (echo != string.Empty)
 			{
-				string[] x = echo.Split(',');
+				string[] fields = echo.Split(',');
 
-				if (x[2] == string.Empty && SceneManager.GetActiveScene().buildIndex != 1)
+				if (fields[2] == string.Empty && SceneManager.GetActiveScene().buildIndex != 1)
 				{
 					continue;
 				}
 				FbFriend newFriend = new FbFriend();
-				newFriend.Name = x[0];
-				newFriend.UserID = x[3];
-				newFriend.TotalScore = System.Int32.Parse(x[1]);
+				newFriend.Name = fields[0];
+				newFriend.UserID = fields[3];
+				newFriend.TotalScore = System.Int32.Parse(fields[1]);
 				if (SceneManager.GetActiveScene().buildIndex > 1)
                 {
-					newFriend.LevelScore = System.Int32.Parse(x[2]);
+					newFriend.LevelScore = System.Int32.Parse(fields[2]);
 				}
-				newFriend.UserPosition = System.Int32.Parse(x[4]);
+				newFriend.UserPosition = System.Int32.Parse(fields[4]);
 
 				fbFriends.Add(newFriend);
 			}
@@ -198,26 +198,26 @@ public class dbControl : MonoBehaviour
 		}
 
 		UserID = Facebook.Unity.AccessToken.CurrentAccessToken.UserId;
-		int i2 = 1;
+		int position = 1;
 		foreach (var friend in fbFriends)
         {
             if (friend.UserID == UserID)
             {
-				UserPosition = i2;
+				UserPosition = position;
             }
 
-			GameObject temp = Instantiate(scoreEntryPanel);
+			GameObject scoreEntry = Instantiate(scoreEntryPanel);
 
 			scoreScrollList.GetComponent<RectTransform>().sizeDelta += new Vector2(240, 0);
 
-			temp.transform.parent = scoreScrollList.transform;
-			temp.transform.localScale = new Vector3(1f, 1f, 1f);
+			scoreEntry.transform.parent = scoreScrollList.transform;
+			scoreEntry.transform.localScale = new Vector3(1f, 1f, 1f);
 
-			Transform friendNameT = temp.transform.Find("FriendName");
+			Transform friendNameT = scoreEntry.transform.Find("FriendName");
 			Text friendNameTxt = friendNameT.GetComponent<Text>();
 			friendNameTxt.text = friend.Name.ToString().ToLower();
 
-			Transform scoreT = temp.transform.Find("FriendScore");
+			Transform scoreT = scoreEntry.transform.Find("FriendScore");
 			Text scoreN = scoreT.GetComponent<Text>();
 			if (SceneManager.GetActiveScene().buildIndex != 1)
 			{
@@ -228,7 +228,7 @@ public class dbControl : MonoBehaviour
 				scoreN.text = friend.TotalScore.ToString();
 			}
 
-			Transform playerPositionT = temp.transform.Find("PlayerPosition");
+			Transform playerPositionT = scoreEntry.transform.Find("PlayerPosition");
 			Text playerPositionN = playerPositionT.GetComponent<Text>();
 			if (previousPlayerPosition != 0)
             {
@@ -242,18 +242,18 @@ public class dbControl : MonoBehaviour
 
 			if (userids.Contains(friend.UserID))
 			{
-				Transform friendImageT = temp.transform.Find("FriendAvatar");
+				Transform friendImageT = scoreEntry.transform.Find("FriendAvatar");
 				Image userImg = friendImageT.GetComponent<Image>();
 
 				StartCoroutine(FriendImage(friend.UserID.ToString(), userImg));
 			}
 			else
 			{
-				Transform friendImageT = temp.transform.Find("FriendAvatar");
+				Transform friendImageT = scoreEntry.transform.Find("FriendAvatar");
 				Image userImg = friendImageT.GetComponent<Image>();
 				userImg.sprite = smileyFace;
 			}
-            i2++;
+            position++;
 		}
 
 		if (scoreScrollList.transform.childCount > 3)
